@@ -21,6 +21,7 @@ namespace UnityEngine
         static List<GameObject> built;
         static int pendingScene = -1;
         static float fixedTime;
+        static bool resetting;
 
         /// <summary>Lines the engine and the stand-ins log (sounds, URLs, ads, Debug.Log).</summary>
         public static event Action<string> Logged;
@@ -35,7 +36,9 @@ namespace UnityEngine
         /// <summary>Destroys every object, forgets every scene and resets time and input.</summary>
         public static void Reset()
         {
+            resetting = true;
             foreach (GameObject go in roots.ToArray()) DestroyNow(go);
+            resetting = false;
             roots.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
             sceneBuilders.Clear(); built = null; pendingScene = -1; ActiveScene = -1; fixedTime = 0;
             Logged = null; FixedStep = null;
@@ -45,9 +48,14 @@ namespace UnityEngine
 
         public static void RegisterScene(int buildIndex, Action builder) { sceneBuilders[buildIndex] = builder; }
 
-        /// <summary>Marks an object as an asset (a prefab): inactive, outside every scene.</summary>
-        public static GameObject MakeAsset(GameObject go)
+        /// <summary>Makes an asset (a prefab): built with no script called, then inactive and
+        /// outside every scene, so LoadScene never destroys it and Find never finds it.</summary>
+        public static GameObject MakeAsset(Func<GameObject> make)
         {
+            List<GameObject> outer = built;
+            built = new List<GameObject>();
+            GameObject go = make();
+            built = outer;
             go.active = false;
             go.isAsset = true;
             RemoveRoot(go);
@@ -148,6 +156,7 @@ namespace UnityEngine
 
         static void Deactivate(GameObject go)
         {
+            if (resetting) return;
             foreach (Component c in go.components.ToArray())
                 if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed)
                 {
@@ -192,7 +201,7 @@ namespace UnityEngine
             {
                 coroutines.RemoveAll(r => r.owner == mb);
                 invokes.RemoveAll(i => i.target == mb);
-                if (mb.awoken) mb.Call("OnDestroy");
+                if (mb.awoken && !resetting) mb.Call("OnDestroy");
             }
             c.destroyed = true;
         }

@@ -1,0 +1,5 @@
+// Scene builder (to be filled).
+public static class MainScene
+{
+    public static void Build() { }
+}
