@@ -372,7 +372,7 @@ namespace UnityEngine
                 bool engineType = type.Namespace != null && type.Namespace.StartsWith("UnityEngine");
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                     if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (!engineType && typeof(IDictionary).IsAssignableFrom(f.FieldType)) continue;
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
