@@ -35,6 +35,39 @@ namespace UnityEngine.UI
         public float decelerationRate = 0.135f;
         public bool horizontal = true;
         public bool vertical = true;
+        [NonSerialized] Vector2 lastTouch;
+        [NonSerialized] bool dragging;
+
+        // LateUpdate, so that a scroll view's own Update (PinchableScrollRect) does not hide it.
+        void LateUpdate()
+        {
+            float dt = Time.unscaledDeltaTime;
+            if (content == null || dt <= 0) return;
+            if (Input.touchCount == 1)
+            {
+                Vector2 touch = Input.GetTouch(0).position;
+                if (dragging)
+                {
+                    Vector2 delta = touch - lastTouch;
+                    if (!horizontal) delta.x = 0;
+                    if (!vertical) delta.y = 0;
+                    content.anchoredPosition += delta;
+                    velocity = delta / dt;
+                }
+                dragging = true;
+                lastTouch = touch;
+                return;
+            }
+            dragging = false;
+            if (!inertia)
+            {
+                velocity = Vector2.zero;
+                return;
+            }
+            velocity = velocity * Mathf.Pow(decelerationRate, dt);
+            if (velocity.magnitude < 1f) velocity = Vector2.zero;
+            content.anchoredPosition += velocity * dt;
+        }
     }
 }
 
