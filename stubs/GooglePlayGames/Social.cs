@@ -1,5 +1,6 @@
-// Stand-in for the sign-in and leaderboard service (UnityEngine.Social and the GooglePlayGames
-// platform): signs in at once, keeps what is reported and logs which board would open.
+// Stand-in for the sign-in and leaderboard service (UnityEngine.Social, UnityEngine.SocialPlatforms
+// and the GooglePlayGames platform): signs in at once, keeps what a signed-in player reports and
+// logs which board would open.
 using System;
 using System.Collections.Generic;
 using GooglePlayGames;
@@ -46,7 +47,7 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform : ISocialPlatform, ILocalUser
     {
-        /// <summary>What was reported, in order: (board or achievement, value).</summary>
+        /// <summary>What a signed-in player reported, in order: (board or achievement, value).</summary>
         public readonly List<(string id, double value)> Reported = new List<(string, double)>();
         bool signedIn;
 
@@ -59,7 +60,7 @@ namespace GooglePlayGames
         {
             signedIn = true;
             UnityEngine.Engine.Log("sign-in");
-            callback(true);
+            callback?.Invoke(true);
         }
 
         public void SignOut()
@@ -68,24 +69,25 @@ namespace GooglePlayGames
             UnityEngine.Engine.Log("sign-out");
         }
 
-        public void ReportScore(long score, string board, Action<bool> callback)
+        /// <summary>As the service does: a report without a signed-in player fails and is not kept.</summary>
+        bool Report(string id, double value, string what, Action<bool> callback)
         {
-            Reported.Add((board, score));
-            UnityEngine.Engine.Log("report score " + score + " to " + board);
+            if (signedIn) Reported.Add((id, value));
+            UnityEngine.Engine.Log(what + " " + value + " to " + id + (signedIn ? "" : ": not signed in"));
             callback?.Invoke(signedIn);
+            return signedIn;
         }
 
-        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
-        {
-            Reported.Add((achievementID, progress));
-            UnityEngine.Engine.Log("report progress " + progress + " to " + achievementID);
-            callback?.Invoke(signedIn);
-        }
+        public void ReportScore(long score, string board, Action<bool> callback) { Report(board, score, "report score", callback); }
 
-        public void ShowLeaderboardUI() { UnityEngine.Engine.Log("leaderboard: all"); }
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback) { Report(achievementID, progress, "report progress", callback); }
 
-        public void ShowLeaderboardUI(string board) { UnityEngine.Engine.Log("leaderboard: " + board); }
+        void Open(string what) { UnityEngine.Engine.Log(signedIn ? what : what + ": not signed in"); }
 
-        public void ShowAchievementsUI() { UnityEngine.Engine.Log("achievements"); }
+        public void ShowLeaderboardUI() { Open("leaderboard: all"); }
+
+        public void ShowLeaderboardUI(string board) { Open("leaderboard: " + board); }
+
+        public void ShowAchievementsUI() { Open("achievements"); }
     }
 }

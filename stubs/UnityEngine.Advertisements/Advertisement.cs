@@ -1,5 +1,5 @@
-// Stand-in for the reward-ad service: after Initialize an ad is ready and plays to the end; a
-// test may make the next ones skipped, failed or not ready.
+// Stand-in for the reward-ad service (UnityEngine.Advertisements): after Initialize an ad is ready
+// and plays to the end; a test may make the next ones skipped, failed or not ready.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -25,10 +25,12 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId) { return initialized && Available; }
 
+        /// <summary>Plays the ad and reports how it ended; an ad that is not ready fails.</summary>
         public static void Show(string placementId, ShowOptions options)
         {
-            Engine.Log("reward ad: " + placementId + " " + NextResult);
-            options?.resultCallback?.Invoke(NextResult);
+            ShowResult result = IsReady(placementId) ? NextResult : ShowResult.Failed;
+            Engine.Log("reward ad: " + placementId + " " + result);
+            options?.resultCallback?.Invoke(result);
         }
     }
 }
