@@ -131,7 +131,15 @@ namespace UnityEngine
         {
             if (built != null) return;
             if (nowActive) { foreach (GameObject g in Subtree(go)) if (g.activeInHierarchy) foreach (Component c in g.components.ToArray()) Activate(c); }
-            else foreach (GameObject g in Subtree(go)) Deactivate(g);
+            else DeactivateTree(go.transform);
+        }
+
+        // The object and those below it that were active with it (not those inactive by themselves).
+        static void DeactivateTree(Transform t)
+        {
+            Deactivate(t.gameObject);
+            foreach (Transform child in t.children.ToArray())
+                if (child.gameObject.active && !child.gameObject.destroyed) DeactivateTree(child);
         }
 
         static List<GameObject> Subtree(GameObject go)
@@ -212,7 +220,7 @@ namespace UnityEngine
         {
             if (!owner.gameObject.activeInHierarchy)
             {
-                Log("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Log("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             Coroutine co = new Coroutine { owner = owner, routine = routine };
