@@ -27,6 +27,8 @@ public static class MainScene
         GameManager gm = go.GetComponent<GameManager>();
         gm.objectPool = Prefabs.Pool;
         gm.objectPoolParent = Prefabs.Object("ObjectPool", go.transform).transform;
+        // Each world's grounds and back layers, as pool numbers.
+        PlayPrefabs.FillWorldData(go.GetComponent<WorldData>());
 
         SoundManager sound = go.GetComponent<SoundManager>();
         // Effects play on the first source (the one GetComponent finds), music on the second.
