@@ -1,7 +1,8 @@
 // Scene 0, the main screen. It holds the two persistent objects: the GameManager object (pools,
-// saves, sound, sign-in, reward and interstitial ads) and the canvas with the UI of all four scenes (UIController, MapData,
-// the landmark list, canvas scaling). Both destroy their second copy when the scene loads again, so
-// building them on every return to main is what the engine does too. Then MainSceneController.
+// saves, sound, sign-in, reward and interstitial ads) and the canvas with the UI of all four
+// scenes (UIController, MapData, the landmark list, canvas scaling). Both destroy their second copy
+// when the scene loads again, so building them on every return to main is what the engine does
+// too. Then MainSceneController.
 using System.Collections.Generic;
 using System.Reflection;
 using DigitalRubyShared;
