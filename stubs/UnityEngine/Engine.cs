@@ -286,6 +286,7 @@ namespace UnityEngine
                     StartIfNeeded(mb);
                     if (Live(mb)) mb.Call("FixedUpdate");
                 }
+                Physics2D.Simulate(step);
                 FixedStep?.Invoke(step);
                 Time.deltaTime = dt;
             }
