@@ -12,7 +12,7 @@ public static class PlayPrefabs
     public const float GroundHeight = 128f, CloudHeight = 4f, WaterWidth = 16f;
     /// <summary>Widths of ground types 0 to 12: 0-9 plain (harder ones narrower), 10 the long piece,
     /// 11 and 12 the caps before and after it.</summary>
-    public static readonly float[] GroundWidths = { 160, 140, 120, 100, 88, 76, 64, 52, 44, 36, 660, 32, 32 };
+    public static readonly float[] GroundWidths = { 160, 140, 120, 100, 88, 76, 64, 52, 44, 36, 400, 32, 32 };
     static readonly string[] layerTags = { "Background", "BackObject1", "BackObject2", "BackObject3", "BackObject4" };
     // Per layer: sprite size, first position, distance between pieces, the slots (pool offsets).
     static readonly Vector2[] layerSizes = { new Vector2(400, 240), new Vector2(120, 60), new Vector2(90, 80), new Vector2(200, 90), new Vector2(300, 100) };
@@ -176,7 +176,7 @@ public static class PlayPrefabs
             if (type <= 10)
                 Child("ItemSpot", root.transform, null, 0, 0, new Vector3(0, top + 12, 0)).tag = "ItemSpot";
             List<float> obstacleX = new List<float>();
-            if (type == 10) obstacleX.AddRange(new float[] { -260, -100, 250 });
+            if (type == 10) obstacleX.AddRange(new float[] { -120, 60, 120 });
             else if (type <= 5 && poolNum != MainGround) { obstacleX.Add(-width / 4 - 4); obstacleX.Add(width / 4 + 4); }
             foreach (float x in obstacleX)
             {
