@@ -109,21 +109,26 @@ public class Host : IListener
         write("no button for: " + method);
     }
 
-    /// <summary>A one-finger drag by (dx, dy) screen pixels over a few frames.</summary>
+    /// <summary>A one-finger drag by (dx, dy) screen pixels over a few frames. The landmark list's
+    /// drag events call LandmarkScroller.Scrolling: true in the first frame the finger moves (after
+    /// the scroll view has moved its content), false in the frame it lifts.</summary>
     public void Swipe(float dx, float dy)
     {
         Vector2 start = new Vector2(Screen.width / 2f, Screen.height / 2f);
         const int steps = 10;
-        foreach (LandmarkScroller s in Active<LandmarkScroller>()) s.Scrolling(true);
+        List<LandmarkScroller> dragged = new List<LandmarkScroller>();
         for (int i = 0; i <= steps; i++)
         {
             Vector2 at = start + new Vector2(dx, dy) * (i / (float)steps);
             Input.SetTouches(new Touch { fingerId = 0, position = at, phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved });
             Frames(1);
+            if (i != 1 || (dx == 0 && dy == 0)) continue;
+            dragged.AddRange(Active<LandmarkScroller>());
+            foreach (LandmarkScroller s in dragged) s.Scrolling(true);
         }
         Input.SetTouches();
-        foreach (LandmarkScroller s in Active<LandmarkScroller>()) s.Scrolling(false);
         Frames(1);
+        foreach (LandmarkScroller s in dragged) if (s) s.Scrolling(false);
     }
 
     /// <summary>A two-finger pinch that changes the fingers' distance by factor.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the tween add-on (DG.Tweening): the DO... extensions src/ calls, SetEase and
-// SetLoops. Tweens run over scaled time, advanced every frame by a hidden object the add-on makes
-// for itself; a duration of 0 applies at once.
+// SetLoops. As in the add-on, a tween reads its start value when it first runs (the frame after it
+// is made), runs over scaled time, advanced every frame by a hidden object the add-on makes for
+// itself, and restarts from that start value on each loop; a duration of 0 applies at once.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,10 +17,14 @@ namespace DG.Tweening
         internal float duration, elapsed;
         internal int loops = 1, loopsDone;
         internal Ease ease = Ease.OutQuad;
-        internal Action<float> apply;
+        /// <summary>Reads the start values and returns what sets the value at a time 0..1.</summary>
+        internal Func<Tween, Action<float>> startup;
+        /// <summary>The setter eases each segment of its path itself (punches), so it gets the raw time.</summary>
+        internal bool easedBySegment;
         internal bool done;
+        Action<float> apply;
 
-        internal static float Evaluate(Ease ease, float t)
+        internal float Eased(float t)
         {
             switch (ease)
             {
@@ -31,20 +36,22 @@ namespace DG.Tweening
             }
         }
 
+        void Apply(float t) { apply(easedBySegment ? t : Eased(t)); }
+
         internal void Advance(float dt)
         {
+            // A tween whose target was destroyed is dropped, as the add-on's safe mode does.
             if (!target) { done = true; return; }
+            if (apply == null) apply = startup(this);
             elapsed += dt;
             while (elapsed >= duration)
             {
-                apply(1f);
+                Apply(1f);
                 loopsDone++;
                 if (loops >= 0 && loopsDone >= loops) { done = true; return; }
-                elapsed = duration <= 0 ? 0 : elapsed - duration;
-                apply(0f);
-                if (duration <= 0) return;
+                elapsed -= duration;
             }
-            apply(Evaluate(ease, elapsed / duration));
+            Apply(elapsed / duration);
         }
     }
 
@@ -54,12 +61,18 @@ namespace DG.Tweening
     public class TweenRunner : MonoBehaviour
     {
         static TweenRunner instance;
-        static List<Tween> tweens = new List<Tween>();
+        static readonly List<Tween> tweens = new List<Tween>();
 
-        internal static Tweener Add(UnityEngine.Object target, float duration, Action<float> apply)
+        internal static Tweener Add(UnityEngine.Object target, float duration, Func<Tween, Action<float>> startup,
+            Ease ease = Ease.OutQuad, bool easedBySegment = false)
         {
-            Tweener tween = new Tweener { target = target, duration = duration, apply = apply };
-            if (duration <= 0) { apply(1f); return tween; }
+            Tweener tween = new Tweener { target = target, duration = duration, startup = startup, ease = ease, easedBySegment = easedBySegment };
+            if (duration <= 0)
+            {
+                startup(tween)(1f);
+                tween.done = true;
+                return tween;
+            }
             if (!instance)
             {
                 tweens.Clear();
@@ -82,79 +95,148 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
 
+        /// <summary>Runs the tween this many times (-1: for ever), each time from its start value.</summary>
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
     }
 
     public static class ShortcutExtensions
     {
-        static Tweener Vector(Transform t, Func<Vector3> get, Action<Vector3> set, Vector3 to, float duration)
-        {
-            Vector3 from = get();
-            return TweenRunner.Add(t, duration, k => set(from + (to - from) * k));
-        }
-
         public static Tweener DOMove(this Transform t, Vector3 to, float duration)
         {
-            return Vector(t, () => t.position, v => t.position = v, to, duration);
+            return TweenRunner.Add(t, duration, _ => { Vector3 from = t.position; return k => t.position = from + (to - from) * k; });
         }
 
         public static Tweener DOMoveX(this Transform t, float to, float duration)
         {
-            float from = t.position.x;
-            return TweenRunner.Add(t, duration, k => t.position = new Vector3(from + (to - from) * k, t.position.y, t.position.z));
+            return TweenRunner.Add(t, duration, _ =>
+            {
+                float from = t.position.x;
+                return k => t.position = new Vector3(from + (to - from) * k, t.position.y, t.position.z);
+            });
         }
 
         public static Tweener DOLocalMoveX(this Transform t, float to, float duration)
         {
-            float from = t.localPosition.x;
-            return TweenRunner.Add(t, duration, k => t.localPosition = new Vector3(from + (to - from) * k, t.localPosition.y, t.localPosition.z));
+            return TweenRunner.Add(t, duration, _ =>
+            {
+                float from = t.localPosition.x;
+                return k => t.localPosition = new Vector3(from + (to - from) * k, t.localPosition.y, t.localPosition.z);
+            });
         }
 
         public static Tweener DOLocalMoveY(this Transform t, float to, float duration)
         {
-            float from = t.localPosition.y;
-            return TweenRunner.Add(t, duration, k => t.localPosition = new Vector3(t.localPosition.x, from + (to - from) * k, t.localPosition.z));
+            return TweenRunner.Add(t, duration, _ =>
+            {
+                float from = t.localPosition.y;
+                return k => t.localPosition = new Vector3(t.localPosition.x, from + (to - from) * k, t.localPosition.z);
+            });
         }
 
-        /// <summary>Moves by the given amount, adding to whatever else moves the object.</summary>
+        /// <summary>Moves by the given amount, adding to whatever else moves the object; a loop
+        /// restart takes the amount back off.</summary>
         public static Tweener DOBlendableMoveBy(this Transform t, Vector3 by, float duration)
         {
-            float applied = 0f;
-            return TweenRunner.Add(t, duration, k =>
+            return TweenRunner.Add(t, duration, _ =>
             {
-                t.position += by * (k - applied);
-                applied = k;
+                float applied = 0f;
+                return k =>
+                {
+                    t.position += by * (k - applied);
+                    applied = k;
+                };
             });
         }
 
         public static Tweener DOScale(this Transform t, Vector3 to, float duration)
         {
-            return Vector(t, () => t.localScale, v => t.localScale = v, to, duration);
+            return TweenRunner.Add(t, duration, _ => { Vector3 from = t.localScale; return k => t.localScale = from + (to - from) * k; });
         }
 
-        /// <summary>Punches the scale by punch, shaking back to the start vibrato times.</summary>
+        /// <summary>The add-on's punch: a path of offsets from the start scale (punch, then back
+        /// past the start by elasticity, shrinking each time, then the start again); the segments
+        /// last longer one after another and each is eased on its own.</summary>
         public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
         {
-            Vector3 from = t.localScale;
-            return TweenRunner.Add(t, duration, k =>
-                t.localScale = from + punch * (Mathf.Sin(k * Mathf.PI * (vibrato + 0.5f) * 2f) * (1f - k)));
+            elasticity = Mathf.Clamp01(elasticity);
+            float strength = punch.magnitude;
+            int count = Mathf.Max(2, (int)(vibrato * duration));
+            float decay = strength / count;
+            Vector3[] offsets = new Vector3[count];
+            float[] ends = new float[count];
+            float sum = 0f;
+            for (int i = 0; i < count; i++)
+            {
+                sum += (i + 1) / (count * (count + 1) / 2f);
+                ends[i] = i == count - 1 ? 1f : sum;
+                if (i == count - 1) offsets[i] = Vector3.zero;
+                else
+                {
+                    offsets[i] = i == 0 ? punch
+                        : i % 2 != 0 ? -punch.normalized * Mathf.Min(punch.magnitude, strength * elasticity)
+                        : punch.normalized * Mathf.Min(punch.magnitude, strength);
+                    strength -= decay;
+                }
+            }
+            return TweenRunner.Add(t, duration, tween =>
+            {
+                Vector3 from = t.localScale;
+                return k =>
+                {
+                    int i = 0;
+                    while (i < count - 1 && k > ends[i]) i++;
+                    float begin = i == 0 ? 0f : ends[i - 1];
+                    Vector3 a = i == 0 ? Vector3.zero : offsets[i - 1];
+                    float local = ends[i] > begin ? (k - begin) / (ends[i] - begin) : 1f;
+                    t.localScale = from + a + (offsets[i] - a) * tween.Eased(Mathf.Clamp01(local));
+                };
+            }, easedBySegment: true);
         }
 
+        /// <summary>Fades the alpha only, keeping the image's current colour.</summary>
         public static Tweener DOFade(this Image image, float to, float duration)
         {
-            float from = image.color.a;
-            return TweenRunner.Add(image, duration, k => { Color c = image.color; c.a = from + (to - from) * k; image.color = c; });
+            return TweenRunner.Add(image, duration, _ =>
+            {
+                float from = image.color.a;
+                return k => { Color c = image.color; c.a = from + (to - from) * k; image.color = c; };
+            });
         }
 
         public static Tweener DOColor(this SpriteRenderer renderer, Color to, float duration)
         {
-            Color from = renderer.color;
-            return TweenRunner.Add(renderer, duration, k => renderer.color = Color.Lerp(from, to, k));
+            return TweenRunner.Add(renderer, duration, _ => { Color from = renderer.color; return k => renderer.color = Color.Lerp(from, to, k); });
         }
 
+        /// <summary>As the add-on does: a first colour key at time 0 is set at once, then the
+        /// colour runs linearly to each further key in turn, over the share of the duration between
+        /// the key times (the last key takes what is left); alpha keys are not used.</summary>
         public static Tweener DOGradientColor(this SpriteRenderer renderer, Gradient gradient, float duration)
         {
-            return TweenRunner.Add(renderer, duration, k => renderer.color = gradient.Evaluate(k));
+            GradientColorKey[] keys = gradient.colorKeys;
+            List<Color> colors = new List<Color>();
+            List<float> ends = new List<float>();
+            float used = 0f;
+            for (int i = 0; i < keys.Length; i++)
+            {
+                if (i == 0 && keys[i].time <= 0) { renderer.color = keys[i].color; continue; }
+                used = i == keys.Length - 1 ? 1f : used + (i == 0 ? keys[i].time : keys[i].time - keys[i - 1].time);
+                colors.Add(keys[i].color);
+                ends.Add(used);
+            }
+            if (colors.Count == 0) return TweenRunner.Add(renderer, 0f, _ => k => { });
+            return TweenRunner.Add(renderer, duration, _ =>
+            {
+                Color from = renderer.color;
+                return k =>
+                {
+                    int i = 0;
+                    while (i < colors.Count - 1 && k > ends[i]) i++;
+                    float begin = i == 0 ? 0f : ends[i - 1];
+                    Color a = i == 0 ? from : colors[i - 1];
+                    renderer.color = Color.Lerp(a, colors[i], ends[i] > begin ? (k - begin) / (ends[i] - begin) : 1f);
+                };
+            }, Ease.Linear);
         }
     }
 }

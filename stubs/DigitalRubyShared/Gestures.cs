@@ -32,6 +32,8 @@ namespace DigitalRubyShared
     {
         /// <summary>How far, in inches of screen, one finger must move before the swipe begins.</summary>
         public float MinimumDistanceUnits = 0.5f;
+        /// <summary>For a swipe bound to one direction, how many times the other axis it must be;
+        /// the stand-in's swipes go any way (as src/ asks with 0), so it is only kept.</summary>
         public float DirectionThreshold = 1.5f;
         public float DistanceX { get; private set; }
         public float DistanceY { get; private set; }

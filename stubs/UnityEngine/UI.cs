@@ -24,8 +24,11 @@ namespace UnityEngine.UI
         public float matchWidthOrHeight;
     }
 
-    /// <summary>A scroll view: a one-finger drag moves its content; with inertia it coasts on and
-    /// slows down by decelerationRate.</summary>
+    /// <summary>A scroll view, as the engine's: a one-finger drag moves its content with the finger
+    /// (a new press stops any coasting); with inertia the velocity follows the content's movement
+    /// while dragged, and once let go the content coasts on, slowing by decelerationRate per second
+    /// of real time; without inertia the velocity is 0 when not dragged. There are no viewport bounds
+    /// here, so elasticity (the spring back past them) is kept but never needed.</summary>
     public class ScrollRect : MonoBehaviour
     {
         public RectTransform content;
@@ -35,10 +38,11 @@ namespace UnityEngine.UI
         public float decelerationRate = 0.135f;
         public bool horizontal = true;
         public bool vertical = true;
-        [NonSerialized] Vector2 lastTouch;
+        [NonSerialized] Vector2 touchStart, contentStart, prevPosition;
         [NonSerialized] bool dragging;
 
-        // LateUpdate, so that a scroll view's own Update (PinchableScrollRect) does not hide it.
+        // LateUpdate, as in the engine, so that a scroll view's own Update (PinchableScrollRect)
+        // does not hide it.
         void LateUpdate()
         {
             float dt = Time.unscaledDeltaTime;
@@ -46,27 +50,34 @@ namespace UnityEngine.UI
             if (Input.touchCount == 1)
             {
                 Vector2 touch = Input.GetTouch(0).position;
-                if (dragging)
+                if (!dragging)
                 {
-                    Vector2 delta = touch - lastTouch;
-                    if (!horizontal) delta.x = 0;
-                    if (!vertical) delta.y = 0;
-                    content.anchoredPosition += delta;
-                    velocity = delta / dt;
+                    dragging = true;
+                    velocity = Vector2.zero;
+                    touchStart = touch;
+                    contentStart = content.anchoredPosition;
                 }
-                dragging = true;
-                lastTouch = touch;
-                return;
+                Vector2 to = contentStart + (touch - touchStart);
+                if (!horizontal) to.x = content.anchoredPosition.x;
+                if (!vertical) to.y = content.anchoredPosition.y;
+                content.anchoredPosition = to;
             }
-            dragging = false;
-            if (!inertia)
+            else dragging = false;
+
+            if (dragging && inertia)
             {
-                velocity = Vector2.zero;
-                return;
+                Vector2 now = (content.anchoredPosition - prevPosition) / dt;
+                velocity = velocity + (now - velocity) * Mathf.Clamp01(dt * 10f);
             }
-            velocity = velocity * Mathf.Pow(decelerationRate, dt);
-            if (velocity.magnitude < 1f) velocity = Vector2.zero;
-            content.anchoredPosition += velocity * dt;
+            else if (!dragging && !inertia) velocity = Vector2.zero;
+            else if (!dragging && velocity != Vector2.zero)
+            {
+                velocity = velocity * Mathf.Pow(decelerationRate, dt);
+                if (Mathf.Abs(velocity.x) < 1f) velocity.x = 0;
+                if (Mathf.Abs(velocity.y) < 1f) velocity.y = 0;
+                content.anchoredPosition += velocity * dt;
+            }
+            prevPosition = content.anchoredPosition;
         }
     }
 }
