@@ -167,26 +167,6 @@ namespace UnityEngine
             this.colorKeys = colorKeys;
             this.alphaKeys = alphaKeys;
         }
-
-        public Color Evaluate(float time)
-        {
-            Color c = colorKeys[0].color;
-            for (int i = 1; i < colorKeys.Length; i++)
-                if (time >= colorKeys[i - 1].time)
-                {
-                    float span = colorKeys[i].time - colorKeys[i - 1].time;
-                    c = Color.Lerp(colorKeys[i - 1].color, colorKeys[i].color, span <= 0 ? 1 : (time - colorKeys[i - 1].time) / span);
-                }
-            float a = alphaKeys[0].alpha;
-            for (int i = 1; i < alphaKeys.Length; i++)
-                if (time >= alphaKeys[i - 1].time)
-                {
-                    float span = alphaKeys[i].time - alphaKeys[i - 1].time;
-                    a = Mathf.Lerp(alphaKeys[i - 1].alpha, alphaKeys[i].alpha, span <= 0 ? 1 : (time - alphaKeys[i - 1].time) / span);
-                }
-            c.a = a;
-            return c;
-        }
     }
 
     public struct Bounds
