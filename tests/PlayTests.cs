@@ -72,6 +72,28 @@ public class PlayTests
 
     static float Left(GameObject go) { return go.transform.position.x - go.GetComponent<Renderer>().bounds.size.x / 2; }
 
+    /// <summary>The middle of the first stretch of water ahead at least minWidth wide, and the top of the ground after it.</summary>
+    static (float x, float top) Water(float minWidth)
+    {
+        List<GameObject> all = GameObject.FindGameObjectsWithTag("Ground").OrderBy(g => g.transform.position.x).ToList();
+        for (int i = 1; i < all.Count; i++)
+        {
+            float right = Left(all[i - 1]) + all[i - 1].GetComponent<Renderer>().bounds.size.x;
+            if (right > Player.transform.position.x && Left(all[i]) - right >= minWidth) return ((right + Left(all[i])) / 2, Top(all[i]));
+        }
+        return (float.MaxValue, 0);
+    }
+
+    /// <summary>Jumps ground to ground until water lies near, then into it, and waits for the result.</summary>
+    List<string> Fall()
+    {
+        List<string> heard = new List<string>();
+        for (int i = 0; i < 6 && Water(24).x > 150; i++) heard.AddRange(JumpOnto(Ahead()[0]));
+        heard.AddRange(JumpTo(Water(24).x, Water(24).top));
+        heard.AddRange(Do("wait 1"));
+        return heard;
+    }
+
     static float Top(GameObject go) { return go.transform.position.y + go.GetComponent<Renderer>().bounds.size.y / 2; }
 
     /// <summary>Jumps onto the middle of a ground (where its item spot is, clear of obstacles).</summary>
@@ -96,7 +118,6 @@ public class PlayTests
         heard.AddRange(Do("click EndGetBaby"));
         Assert.Contains("ui: LandmarkName \"Statue   of   Liberty\"", Screen());
         heard.AddRange(Do("click CloseNewLandmark", "click EndGetBaby", "wait 1"));
-        File.WriteAllLines("/tmp/h2out.txt", lines);
         foreach (string e in new[] { "SHOW_TUTORIAL_IN_PLAY", "BILLY_IS_COMING", "READY_TO_START", "AMY_APPEAR", "HIT_TO_FROG", "SUCCESS", "KISS_START",
                      "SKIP_KISSING", "SHOW_GET_BABY", "GET_NEW_LANDMARK", "END_NEW_LANDMARK", "GAME_OVER SUCCESS" })
             Assert.Contains("event: " + e, heard);
@@ -104,5 +125,102 @@ public class PlayTests
             Assert.Contains(sound, heard);
         Assert.Contains("ui: LevelStatus \"CLEARED!\"", Screen());
         Assert.Equal(2, ES2.Load<int>("userLevel"));
+        Assert.Contains("ui: ReplayButton [nextLevel]", Screen());
+        Assert.Contains("event: GO_PLAY", Do("click Replay", "wait 1"));
+        Assert.Equal(2, GameManager.Instance.gameLevel);
+    }
+
+    [Fact]
+    public void FirstLevelOpensWithTutorialAndChaserThenJumpsScoreAndAShortJumpFalls()
+    {
+        Start();
+        List<string> heard = Do("click GoPlayScene", "wait 0.5");
+        Assert.Contains("ui: TutorialPage1 [tutorialPage1]", Screen());
+        heard.AddRange(Do("click TutorialNext"));
+        Assert.Contains("ui: TutorialPage2 [tutorialPage2]", Screen());
+        heard.AddRange(Do("back", "wait 4"));
+        GameObject ground = GameObject.FindWithTag("Ground");
+        heard.AddRange(JumpTo(Player.transform.position.x + 70, -42));
+        Assert.True(GameManager.Instance.score > 0);
+        foreach (string e in new[] { "SHOW_TUTORIAL_IN_PLAY", "BILLY_IS_COMING", "READY_TO_START", "JUMP_SOUND 1", "STOP", "LANDING", "GET_SCORE" })
+            Assert.Contains("event: " + e, heard);
+        foreach (string sound in new[] { "music: playingClip", "sound: jumpShortClip", "sound: jumpDefaultClip", "sound: landingClip" })
+            Assert.Contains(sound, heard);
+
+        Start(2);
+        heard = Do("click GoPlayScene", "wait 4");
+        Assert.DoesNotContain("event: SHOW_TUTORIAL_IN_PLAY", heard);
+        heard.AddRange(Fall());
+        foreach (string e in new[] { "FALL", "GAME_OVER FALL", "GO_RESULT", "RESULT_FALL" })
+            Assert.Contains("event: " + e, heard);
+        Assert.Contains("ui: LevelStatus \"TRY   AGAIN..\"", Screen());
+    }
+
+    [Fact]
+    public void StandingStillLetsTheChaserCatchThePlayer()
+    {
+        Start(2);
+        Do("click GoPlayScene", "wait 4");
+        List<string> heard = JumpOnto(Ahead()[0]);
+        heard.AddRange(Do("wait 4"));
+        foreach (string e in new[] { "BILLY_TO_ALEX", "SHOW_BILLY_LOVING", "GAME_OVER BILLY_TO_ALEX", "RESULT_BILLY" })
+            Assert.Contains("event: " + e, heard);
+        Assert.Contains("scene: 2", Screen());
+        Assert.Contains("object: LabelAnotherLove", Screen());
+    }
+
+    [Fact]
+    public void PauseStopsTimeResumeGoesOnAndQuitReturnsToMain()
+    {
+        Start(2);
+        Do("click GoPlayScene", "wait 4", "press", "wait 0.3", "release", "wait 0.2", "click Pause");
+        float y = Player.transform.position.y;
+        Assert.Empty(Do("wait 1").Where(l => l.StartsWith("event")));
+        Assert.Equal(y, Player.transform.position.y);
+        Assert.Equal(0, Time.timeScale);
+        Assert.Contains("event: STOP", Do("click Resume", "wait 2"));
+        Assert.Contains("event: GO_MAIN", Do("click Pause", "click QuitGame", "wait 1"));
+        List<string> heard = Do("click GoPlayScene", "wait 1", "press", "release", "wait 1");
+        Assert.DoesNotContain("event: BILLY_IS_COMING", heard);
+        Assert.Contains("event: JUMP_SOUND 0", heard);
+    }
+
+    [Fact]
+    public void ResultScreenReplaysTheLevelAndLeavesForMain()
+    {
+        Start(2);
+        Do("click GoPlayScene", "wait 4");
+        Fall();
+        Assert.Contains("event: GO_PLAY", Do("click Replay", "wait 1"));
+        Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(2, GameManager.Instance.gameLevel);
+        Assert.Contains("event: GAME_OVER FALL", Fall());
+        Assert.Contains("event: GO_MAIN", Do("back", "wait 1"));
+        Do("click GoPlayScene", "wait 1");
+        Assert.Contains("event: GAME_OVER FALL", Fall());
+        Assert.Contains("event: GO_MAIN", Do("click OutResultScene", "wait 1"));
+    }
+
+    [Fact]
+    public void InfiniteModeIsLockedBelowLevelSixThenScoresPastTheHiScore()
+    {
+        Start();
+        Do("click PlayInfiniteMode");
+        Assert.Contains("ui: InfiniteModeLocked [infiniteModeLocked]", Screen());
+        Do("back");
+        Assert.DoesNotContain("ui: InfiniteModeLocked [infiniteModeLocked]", Screen());
+        Start(6);
+        List<string> heard = Do("click PlayInfiniteMode", "wait 1");
+        heard.AddRange(JumpOnto(Ahead()[0]));
+        string score = GameManager.Instance.score.ToString();
+        Assert.NotEqual("0", score);
+        Assert.Contains("ui: Score \"" + score + "\"", Screen());
+        Assert.Contains("ui: HiScore \"" + score + "\"", Screen());
+        Assert.Contains("ui: New [new]", Screen());
+        heard.AddRange(Fall());
+        foreach (string e in new[] { "INFINITE_MODE", "GAME_OVER FALL", "REPORT_SCORE", "RESULT_INFINITE" })
+            Assert.Contains("event: " + e, heard);
+        Assert.Contains("ui: HiScore \"" + score + "\"", Screen());
+        Assert.Equal(score, ES2.Load<int>("hiScore").ToString());
     }
 }

@@ -171,6 +171,7 @@ namespace UnityEngine
                     coroutines.RemoveAll(r => r.owner == mb);
                     if (mb.enabled) mb.Call("OnDisable");
                 }
+                else if (c is Rigidbody2D body) body.velocity = Vector2.zero; // leaves the simulation at rest
         }
 
         // ---- destroy ----
