@@ -223,4 +223,28 @@ public class PlayTests
         Assert.Contains("ui: HiScore \"" + score + "\"", Screen());
         Assert.Equal(score, ES2.Load<int>("hiScore").ToString());
     }
+
+    [Fact]
+    public void FromLevelSixAWingGivesOneMidAirJumpAndAnObstacleKills()
+    {
+        Start(6, 2);
+        Assert.Contains("event: SHOW_TUTORIAL_IN_PLAY", Do("click GoPlayScene", "wait 0.5"));
+        Do("click TutorialNext", "back", "wait 4");
+        GameObject item = GameObject.Find("WingItem");
+        List<string> heard = JumpOnto(GameObject.FindGameObjectsWithTag("Ground").First(g => Math.Abs(g.transform.position.x - item.transform.position.x) < 1));
+        Assert.Contains("event: GET_WING", heard);
+        Assert.Contains("sound: getWingClip", heard);
+        heard = Do("press", "release", "wait 0.3", "press", "release", "wait 0.2", "press", "release", "wait 2");
+        foreach (string l in new[] { "event: JUMP_SOUND 0", "event: WING_JUMP_STOP", "sound: useWingClip", "event: JUMP 0.35" })
+            Assert.Contains(l, heard);
+        Assert.Single(heard.Where(l => l == "event: WING_JUMP_STOP"));
+        for (int i = 0; i < 8 && !heard.Contains("event: DIE"); i++)
+        {
+            GameObject obstacle = GameObject.FindGameObjectsWithTag("Obstacle").FirstOrDefault(o => o.transform.position.x > -40 && o.transform.position.x < 200);
+            heard.AddRange(obstacle == null ? JumpOnto(Ahead()[0]) : JumpTo(obstacle.transform.position.x, Top(obstacle.transform.parent.gameObject)));
+        }
+        heard.AddRange(Do("wait 2"));
+        foreach (string l in new[] { "event: DIE", "sound: dieClip", "event: GAME_OVER DIE", "event: RESULT_DIE" })
+            Assert.Contains(l, heard);
+    }
 }
