@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -23,13 +25,22 @@ public class ServicesTests
     }
 
     /// <summary>Starts at the main screen, with values saved first as an earlier run would have.</summary>
-    void Start(int seed = 0, System.Action saved = null)
+    void Start(int seed = 0, Action saved = null, string folder = null)
     {
-        Application.persistentDataPath = dir;
+        Application.persistentDataPath = folder ?? dir;
         saved?.Invoke();
         host = new Host(lines.Add);
-        host.Start(dir, seed);
+        host.Start(folder ?? dir, seed);
         host.Do("wait 0.5");
+    }
+
+    /// <summary>Saves a user level with the earlier levels cleared once.</summary>
+    static void Level(int level)
+    {
+        ES2.Save(level, "userLevel");
+        Dictionary<int, int> cleared = new Dictionary<int, int>();
+        for (int i = 1; i < level; i++) cleared[i] = 1;
+        ES2.Save(cleared, "myFile.txt?tag=levelClearCount");
     }
 
     /// <summary>Runs the commands and returns the lines printed meanwhile.</summary>
@@ -52,6 +63,73 @@ public class ServicesTests
     }
 
     static int Count(List<string> heard, string line) { return heard.Count(l => l == line); }
+
+    static GameObject Player { get { return GameObject.FindWithTag("Player"); } }
+
+    static float Left(GameObject g) { return g.transform.position.x - g.GetComponent<Renderer>().bounds.size.x / 2; }
+
+    static float Top(GameObject g) { return g.transform.position.y + g.GetComponent<Renderer>().bounds.size.y / 2; }
+
+    /// <summary>The nearest ground ahead of the player.</summary>
+    static GameObject Next()
+    {
+        float px = Player.transform.position.x + PlayPrefabs.FrogWidth / 2;
+        return GameObject.FindGameObjectsWithTag("Ground").Where(g => Left(g) > px).OrderBy(g => g.transform.position.x).First();
+    }
+
+    /// <summary>How far the ground scrolls during a jump of charge c that lands dh higher (the
+    /// host's gravity, jump force and scroll speed, in fixed steps).</summary>
+    static float Reach(float c, float dh)
+    {
+        float v = PlayPrefabs.MaxJumpForce * c + 100, s = Math.Min(150 * c + 10, 150), y = 0, x = 0;
+        do { v -= PlayPrefabs.Gravity * 0.02f; y += v * 0.02f; x += s * 0.02f; } while ((v > 0 || y > dh) && y > -200);
+        return x;
+    }
+
+    /// <summary>Charges for as many frames as bring the player nearest x on a top at height top,
+    /// lets go and waits until the player lands or falls.</summary>
+    List<string> JumpTo(float x, float top)
+    {
+        Vector3 p = Player.transform.position;
+        float dh = top + PlayPrefabs.FrogHeight / 2 - p.y;
+        int frames = Enumerable.Range(0, 40).OrderBy(n => Math.Abs(Reach(Math.Min(1, (n + 1) * 1.55f / 60), dh) - (x - p.x))).First();
+        List<string> heard = Do("press", "wait " + (frames / 60f).ToString(CultureInfo.InvariantCulture), "release");
+        for (int i = 0; i < 80 && !heard.Any(l => new[] { "LANDING", "FALL", "SUCCESS", "DIE" }.Any(e => l == "event: " + e)); i++) heard.AddRange(Do("wait 0.05"));
+        return heard;
+    }
+
+    /// <summary>Plays a level from the main screen, ground to ground until Amy shows, then lands on
+    /// her or, with fall, in the water before the next ground; null if Amy never showed.</summary>
+    List<string> PlayToAmy(bool fall)
+    {
+        List<string> heard = Do("click GoPlayScene", "wait 4");
+        GameObject amy = null;
+        for (int i = 0; i < 10 && !heard.Any(l => l.StartsWith("event: GAME_OVER")); i++)
+        {
+            amy = GameObject.FindWithTag("Amy");
+            if (amy != null && amy.transform.position.x - Player.transform.position.x < Reach(1, amy.transform.position.y - Player.transform.position.y)) break;
+            heard.AddRange(JumpTo(Next().transform.position.x, Top(Next())));
+        }
+        if (amy == null || heard.Any(l => l.StartsWith("event: GAME_OVER"))) return null;
+        heard.AddRange(fall ? JumpTo(Left(Next()) - PlayPrefabs.FrogWidth, Top(Next()))
+            : JumpTo(amy.transform.position.x, amy.transform.position.y + PlayPrefabs.FrogHeight / 2));
+        return heard;
+    }
+
+    /// <summary>Plays the level with one seed after another (a fresh save each) until the run ends
+    /// with the offer, as the roll allows it about one time in two or three.</summary>
+    List<string> PlayUntilOffered(int level, bool fall, string offer, Action saved = null)
+    {
+        for (int seed = 1; seed < 40; seed++)
+        {
+            Start(seed, () => { Level(level); saved?.Invoke(); }, Path.Combine(dir, offer + fall + seed));
+            List<string> heard = PlayToAmy(fall);
+            if (heard == null) continue;
+            heard.AddRange(Do(fall ? "wait 0.5" : "wait 5.5", fall ? "wait 0" : "click SkipKissing", fall ? "wait 0" : "wait 1.5"));
+            if (heard.Contains("event: " + offer)) return heard;
+        }
+        throw new Xunit.Sdk.XunitException("never offered: " + offer);
+    }
 
     [Fact]
     public void SignInOutFollowsTheSpriteAndTheFirstSignInPushesStoredRecords()
@@ -80,10 +158,27 @@ public class ServicesTests
         Assert.Contains("sign-in", heard);
         Assert.DoesNotContain(heard, l => l.StartsWith("report"));
 
-        // A later start signs in by itself.
-        Start();
-        Do("click GoSettings");
-        Assert.Contains("ui: SignInButton [signedIn]", Screen());
+        // The leaderboard opened on the result screen: the level board after a normal run...
+        Do("back");
+        LoseARun();
+        Assert.Contains("leaderboard: " + LevelBoard, Do("click ShowLeaderBoard"));
+
+        // ...the hi-score board after an infinite run, whose score is reported with the
+        // achievement of its band.
+        heard = Do("click OutResultScene", "wait 1", "click PlayInfiniteMode", "wait 4");
+        while (GameManager.Instance.score < 50 && !heard.Any(l => l.StartsWith("event: GAME_OVER")))
+            heard.AddRange(JumpTo(Next().transform.position.x, Top(Next())));
+        heard.AddRange(Do("wait 20"));
+        int score = GameManager.Instance.score;
+        Assert.Equal("scene: 2", Screen()[0]);
+        Assert.Contains("report score " + score + " to " + HiScoreBoard, heard);
+        int band = new[] { 1000, 700, 500, 300, 200, 150, 100, 50 }.First(b => score >= b);
+        Assert.Equal("report progress 100 to YOUR_ACHIEVEMENT_" + band + "_ID", heard.Single(l => l.StartsWith("report progress")));
+        Assert.Contains("leaderboard: " + HiScoreBoard, Do("click ShowLeaderBoard"));
+
+        // A later start signs in by itself, and a level clear reports the new level.
+        heard = PlayUntilOffered(4, false, "REPORT_USER_LEVEL", () => ES2.Save(true, "isSignIn"));
+        Assert.Contains("report score 5 to " + LevelBoard, heard);
     }
 
     [Fact]
@@ -150,5 +245,58 @@ public class ServicesTests
         heard = LoseARun("click Replay");
         Assert.Equal(1, Count(heard, "event: SHOW_ADMOB"));
         Assert.Equal(1, Count(heard, "interstitial ad: YOUR_ANDROID_INTERSTITIAL_ID"));
+    }
+
+    [Fact]
+    public void ContinueAfterAFallThroughTheRewardAdOrTheFailureWindow()
+    {
+        PlayUntilOffered(3, true, "CHANCE_TO_CONTINUE");
+        Assert.Contains("ui: ChanceToContinueWindow [chanceToContinueWindow]", Screen());
+        List<string> heard = Do("click GoAdToContinue", "wait 2");
+        Assert.Contains("reward ad: rewardedVideo Finished", heard);
+        Assert.Contains("event: CONTINUE", heard);
+        Assert.DoesNotContain("ui: ChanceToContinueWindow [chanceToContinueWindow]", Screen());
+        Assert.Contains(Screen(), l => l.StartsWith("ui: ContinueCountDown \""));
+        heard = Do("wait 3");
+        Assert.Contains("event: START_CONTINUE_PLAY", heard);
+        Assert.DoesNotContain(heard, l => l.StartsWith("event: GAME_OVER"));
+        Assert.Contains("ui: PauseButton [pauseButton]", Screen());
+        Assert.Contains(Do("press", "wait 0.2", "release"), l => l.StartsWith("event: JUMP "));
+
+        Advertisement.NextResult = ShowResult.Failed;
+        PlayUntilOffered(3, true, "CHANCE_TO_CONTINUE");
+        heard = Do("click GoAdToContinue");
+        Assert.Contains("event: REWARD_AD_FAILED", heard);
+        Assert.Contains("ui: RewardAdFailedWindow [rewardAdFailedWindow]", Screen());
+        heard = Do("click CloseRewardFailedWindow", "wait 1");
+        Assert.Contains("event: GAME_OVER FALL", heard);
+        Assert.Equal("scene: 2", Screen()[0]);
+    }
+
+    [Fact]
+    public void MoreBabiesAfterASuccessThroughTheRewardAdOrTheFailureWindow()
+    {
+        PlayUntilOffered(4, false, "CHANCE_TO_GET_MORE_BABY");
+        Assert.Contains("ui: ChanceToGetMoreBabyWindow [chanceToGetMoreBabyWindow]", Screen());
+        long population = ES2.Load<long>("population");
+        List<string> heard = Do("click GoAdToGetMoreBaby", "wait 2");
+        Assert.Contains("reward ad: rewardedVideo Finished", heard);
+        Assert.Contains("event: INCREASE_BABY_BY_CHANCE", heard);
+        // The bonus: twice 25 to 35 million, so at least five more tiles.
+        Assert.True(ES2.Load<long>("population") - population >= 50000000);
+        Assert.True(GameManager.Instance.toBeAddedTiles >= 5);
+        Assert.Contains("ui: GetBabyNumber \"   #   " + GameManager.Instance.toBeAddedTiles + "   Tiles\"", Screen());
+
+        Advertisement.NextResult = ShowResult.Failed;
+        PlayUntilOffered(4, false, "CHANCE_TO_GET_MORE_BABY");
+        population = ES2.Load<long>("population");
+        heard = Do("click GoAdToGetMoreBaby");
+        Assert.Contains("event: REWARD_AD_FAILED", heard);
+        Assert.Contains("ui: RewardAdFailedWindow [rewardAdFailedWindow]", Screen());
+        heard = Do("click CloseRewardFailedWindow", "wait 2");
+        Assert.Contains("event: SHOW_GET_BABY", heard);
+        Assert.DoesNotContain("event: INCREASE_BABY_BY_CHANCE", heard);
+        Assert.Equal(population, ES2.Load<long>("population"));
+        Assert.Contains("ui: EndGetBabyButton [endGetBabyButton]", Screen());
     }
 }
