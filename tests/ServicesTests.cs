@@ -116,9 +116,9 @@ public class ServicesTests
         return heard;
     }
 
-    /// <summary>Plays the level with one seed after another (a fresh save each) until the run ends
-    /// with the offer, as the roll allows it about one time in two or three.</summary>
-    List<string> PlayUntilOffered(int level, bool fall, string offer, Action saved = null)
+    /// <summary>Plays the level with one seed after another (a fresh save each) until the run
+    /// brings the event (an offer comes when the roll allows it, about one time in two or three).</summary>
+    List<string> PlayUntil(int level, bool fall, string offer, Action saved = null)
     {
         for (int seed = 1; seed < 40; seed++)
         {
@@ -177,7 +177,7 @@ public class ServicesTests
         Assert.Contains("leaderboard: " + HiScoreBoard, Do("click ShowLeaderBoard"));
 
         // A later start signs in by itself, and a level clear reports the new level.
-        heard = PlayUntilOffered(4, false, "REPORT_USER_LEVEL", () => ES2.Save(true, "isSignIn"));
+        heard = PlayUntil(4, false, "REPORT_USER_LEVEL", () => ES2.Save(true, "isSignIn"));
         Assert.Contains("report score 5 to " + LevelBoard, heard);
     }
 
@@ -223,6 +223,10 @@ public class ServicesTests
         heard = Do("back", "click GoPlayScene", "wait 0.5", "click Pause", "click QuitGame", "wait 1");
         Assert.Contains("event: SHOW_ADMOB", heard);
         Assert.DoesNotContain(heard, l => l.StartsWith("interstitial"));
+
+        // A first clear pays 15 million more on top of 25 to 35 million.
+        PlayUntil(4, false, "REPORT_USER_LEVEL", () => ES2.Save(true, "isNoAdsActive"));
+        Assert.True(GameManager.Instance.toAddedPopulation >= 40000000);
     }
 
     [Fact]
@@ -250,7 +254,7 @@ public class ServicesTests
     [Fact]
     public void ContinueAfterAFallThroughTheRewardAdOrTheFailureWindow()
     {
-        PlayUntilOffered(3, true, "CHANCE_TO_CONTINUE");
+        PlayUntil(3, true, "CHANCE_TO_CONTINUE");
         Assert.Contains("ui: ChanceToContinueWindow [chanceToContinueWindow]", Screen());
         List<string> heard = Do("click GoAdToContinue", "wait 2");
         Assert.Contains("reward ad: rewardedVideo Finished", heard);
@@ -264,7 +268,7 @@ public class ServicesTests
         Assert.Contains(Do("press", "wait 0.2", "release"), l => l.StartsWith("event: JUMP "));
 
         Advertisement.NextResult = ShowResult.Failed;
-        PlayUntilOffered(3, true, "CHANCE_TO_CONTINUE");
+        PlayUntil(3, true, "CHANCE_TO_CONTINUE");
         heard = Do("click GoAdToContinue");
         Assert.Contains("event: REWARD_AD_FAILED", heard);
         Assert.Contains("ui: RewardAdFailedWindow [rewardAdFailedWindow]", Screen());
@@ -276,7 +280,7 @@ public class ServicesTests
     [Fact]
     public void MoreBabiesAfterASuccessThroughTheRewardAdOrTheFailureWindow()
     {
-        PlayUntilOffered(4, false, "CHANCE_TO_GET_MORE_BABY");
+        PlayUntil(4, false, "CHANCE_TO_GET_MORE_BABY");
         Assert.Contains("ui: ChanceToGetMoreBabyWindow [chanceToGetMoreBabyWindow]", Screen());
         long population = ES2.Load<long>("population");
         List<string> heard = Do("click GoAdToGetMoreBaby", "wait 2");
@@ -288,7 +292,7 @@ public class ServicesTests
         Assert.Contains("ui: GetBabyNumber \"   #   " + GameManager.Instance.toBeAddedTiles + "   Tiles\"", Screen());
 
         Advertisement.NextResult = ShowResult.Failed;
-        PlayUntilOffered(4, false, "CHANCE_TO_GET_MORE_BABY");
+        PlayUntil(4, false, "CHANCE_TO_GET_MORE_BABY");
         population = ES2.Load<long>("population");
         heard = Do("click GoAdToGetMoreBaby");
         Assert.Contains("event: REWARD_AD_FAILED", heard);
