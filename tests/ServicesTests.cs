@@ -53,8 +53,8 @@ public class ServicesTests
 
     List<string> Screen() { return host.Screenshot(); }
 
-    /// <summary>Plays level 1 with one hop, then stands still until the chaser wins: the result
-    /// screen. The first visit opens with the tutorial, which back closes.</summary>
+    /// <summary>Plays the current level with one hop, then stands still until the chaser wins: the
+    /// result screen. The first visit of level 1 opens with the tutorial, which back closes.</summary>
     List<string> LoseARun(string start = "click GoPlayScene", bool firstVisit = false)
     {
         List<string> heard = Do(start, "wait 0.5", firstVisit ? "back" : "wait 0", "wait 4", "press", "release", "wait 20");
@@ -128,7 +128,7 @@ public class ServicesTests
             heard.AddRange(Do(fall ? "wait 0.5" : "wait 5.5", fall ? "wait 0" : "click SkipKissing", fall ? "wait 0" : "wait 1.5"));
             if (heard.Contains("event: " + offer)) return heard;
         }
-        throw new Xunit.Sdk.XunitException("never offered: " + offer);
+        throw new Xunit.Sdk.XunitException("never came: " + offer);
     }
 
     [Fact]
