@@ -89,12 +89,12 @@ public class Host : IListener
 
     static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
-    /// <summary>A button press: the public method of that name on the scene's button targets,
-    /// UIController first.</summary>
+    /// <summary>A button press: the public method of that name on the scene's button targets
+    /// (the scripts on UI objects), UIController first.</summary>
     public void Click(string method, string arg = null)
     {
         IEnumerable<MonoBehaviour> targets = Engine.SceneObjects()
-            .Where(go => go.activeInHierarchy)
+            .Where(go => go.activeInHierarchy && go.transform is RectTransform)
             .SelectMany(go => go.GetComponents<MonoBehaviour>())
             .OrderBy(mb => mb is DigitalRubyShared.UIController ? 0 : 1);
         foreach (MonoBehaviour target in targets)
