@@ -107,6 +107,23 @@ public class PlayTests
 
     List<string> Screen() { return host.Screenshot(); }
 
+    static bool Playing { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 1; } }
+
+    /// <summary>Jumps ground to ground until Amy stands within reach, waits for her to stand still and lands on her.</summary>
+    List<string> ReachAmy()
+    {
+        List<string> heard = new List<string>();
+        for (int i = 0; i < 10 && Playing && !heard.Contains("event: SUCCESS"); i++)
+        {
+            GameObject amy = GameObject.FindWithTag("Amy");
+            float dx = amy == null ? 0 : amy.transform.position.x - Player.transform.position.x;
+            if (dx < 40 || dx > 260) { heard.AddRange(JumpOnto(Ahead()[0])); continue; }
+            for (int j = 0; j < 40 && amy.GetComponent<AmyController>().isJumping; j++) heard.AddRange(Do("wait 0.05"));
+            heard.AddRange(JumpOntoAmy());
+        }
+        return heard;
+    }
+
     [Fact]
     public void LandingOnAmyClearsTheLevelWithTheLoveSceneRewardAndLandmark()
     {
@@ -246,5 +263,39 @@ public class PlayTests
         heard.AddRange(Do("wait 2"));
         foreach (string l in new[] { "event: DIE", "sound: dieClip", "event: GAME_OVER DIE", "event: RESULT_DIE" })
             Assert.Contains(l, heard);
+    }
+
+    [Fact]
+    public void WorldFiveAnimatesTheFireBesideTheWater()
+    {
+        Start(21);
+        Do("click GoPlayScene", "wait 4");
+        SpriteRenderer water = GameObject.Find("Water").GetComponent<SpriteRenderer>(), fire = GameObject.Find("Fire").GetComponent<SpriteRenderer>();
+        HashSet<string> seen = new HashSet<string>();
+        for (int i = 0; i < 8; i++, Do("wait 0.1")) { seen.Add(water.sprite.name); seen.Add(fire.sprite.name); }
+        Assert.Equal(new[] { "fire0", "fire1", "water0", "water1", "water2", "water3" }, seen.OrderBy(n => n));
+    }
+
+    [Fact]
+    public void ContinueAndMoreBabyOffersEndWhenDeclinedOrTimedOut()
+    {
+        Start(3, 1);
+        List<string> heard = Do("click GoPlayScene", "wait 4");
+        for (int i = 0; i < 8 && !heard.Contains("event: AMY_APPEAR"); i++) heard.AddRange(JumpOnto(Ahead()[0]));
+        heard = Fall();
+        Assert.Contains("event: CHANCE_TO_CONTINUE", heard);
+        Assert.Contains("ui: Label \"CONTINUE?\"", Screen());
+        Assert.DoesNotContain("event: GAME_OVER FALL", heard);
+        heard = Do("click CloseChanceToContinue", "wait 1");
+        Assert.Contains("event: GAME_OVER FALL", heard);
+
+        Start(5, 9);
+        Do("click GoPlayScene", "wait 4");
+        Assert.Contains("event: SUCCESS", ReachAmy());
+        heard = Do("wait 5.5", "click SkipKissing", "wait 2");
+        Assert.Contains("event: CHANCE_TO_GET_MORE_BABY", heard);
+        Assert.Contains("ui: Label \"MORE   BABIES?\"", Screen());
+        Assert.DoesNotContain("event: SHOW_GET_BABY", heard);
+        Assert.Contains("event: SHOW_GET_BABY", Do("wait 5"));
     }
 }
