@@ -9,6 +9,9 @@ public static class PlayPrefabs
 {
     /// <summary>Gravity (down), the player's full-charge jump force (mass 1) and the frogs' box.</summary>
     public const float Gravity = 400f, MaxJumpForce = 300f, FrogWidth = 16f, FrogHeight = 20f;
+    /// <summary>Ground pieces are 128 high, so one centred at -106 has its top at -42 where the frogs
+    /// (centre 10 above their feet) start at y -32; world 4 lifts the ground by 62, so its pieces are
+    /// thin platforms (4 high) with the same top. A water tile is 16 wide.</summary>
     public const float GroundHeight = 128f, CloudHeight = 4f, WaterWidth = 16f;
     /// <summary>Widths of ground types 0 to 12: 0-9 plain (harder ones narrower), 10 the long piece,
     /// 11 and 12 the caps before and after it.</summary>
@@ -35,11 +38,11 @@ public static class PlayPrefabs
         Prefabs.Add(pool, -1, Frog("Amy", "Amy", typeof(AmyController), -1));
         Prefabs.Add(pool, -3, Frog("Billy", "Billy", typeof(BillyController), -3));
         Prefabs.Add(pool, WingItem, Item(), 2);
-        Prefabs.Add(pool, MainGround, Ground("Ground", MainGround, 480, GroundHeight, 0, false));
+        Prefabs.Add(pool, MainGround, Ground("Ground", MainGround, 480, GroundHeight, 11, false));
         for (int w = 0; w < 6; w++)
         {
             for (int t = 0; t <= 12; t++)
-                Prefabs.Add(pool, GroundNum(w, t), Ground("Ground", GroundNum(w, t), GroundWidths[t], w == 4 ? CloudHeight : GroundHeight, t, t == 10), t == 10 || t > 10 ? 1 : 2);
+                Prefabs.Add(pool, GroundNum(w, t), Ground("Ground", GroundNum(w, t), GroundWidths[t], w == 4 ? CloudHeight : GroundHeight, t, t == 10), t >= 10 ? 1 : 2);
             Prefabs.Add(pool, GroundNum(w, 13), Water(GroundNum(w, 13), w == 5), 4);
             for (int k = 0; k < 5; k++)
                 foreach (int slot in layerSlots[k])
@@ -50,6 +53,7 @@ public static class PlayPrefabs
     /// <summary>Sets WorldData's inspector lists, first positions and distances for worlds 0 to 5.</summary>
     public static void FillWorldData(WorldData data)
     {
+        // Left of -239 and low, the first long piece is one PrefabController always keeps clear of obstacles.
         data.firstGroundPos = new Vector3(-240, -106, 0);
         for (int w = 0; w < 6; w++)
         {
@@ -103,8 +107,9 @@ public static class PlayPrefabs
         return c;
     }
 
-    /// <summary>A frog: a dynamic body with a solid 16x20 box (its feet 10 below its centre), a
-    /// slightly deeper trigger box that senses what it stands on, a head, five body poses and a dead body.</summary>
+    /// <summary>A frog: a dynamic body with a solid 16x20 box (its feet 10 below its centre; Amy's on
+    /// her floor collider), a head, five body poses; the player also has a slightly deeper trigger box
+    /// that senses what it stands on, trigger colliders on the head, a gauge and a wing.</summary>
     static GameObject Frog(string name, string tag, Type script, int poolNum)
     {
         return Engine.MakeAsset(() =>
@@ -116,7 +121,7 @@ public static class PlayPrefabs
             Vector2 headPos = new Vector2(0, 14);
             List<GameObject> bodies = new List<GameObject>();
             for (int i = 0; i < 5; i++) bodies.Add(Child(name + "Body", root.transform, name + "Body" + i, FrogWidth, FrogHeight, Vector3.zero));
-            GameObject dead = Child(name + "Dead", root.transform, name + "Dead", FrogWidth, FrogHeight, new Vector3(0, -2, 0));
+            GameObject dead = script == typeof(BillyController) ? null : Child(name + "Dead", root.transform, name + "Dead", FrogWidth, FrogHeight, new Vector3(0, -2, 0));
             Vector3 left = new Vector3(-88.5f, -32, 0), right = new Vector3(88.5f, -32, 0), side = new Vector3(150, -32, 0);
             if (script == typeof(PlayerController))
             {
@@ -177,7 +182,7 @@ public static class PlayPrefabs
                 Child("ItemSpot", root.transform, null, 0, 0, new Vector3(0, top + 12, 0)).tag = "ItemSpot";
             List<float> obstacleX = new List<float>();
             if (type == 10) obstacleX.AddRange(new float[] { -120, 60, 120 });
-            else if (type <= 5 && poolNum != MainGround) { obstacleX.Add(-width / 4 - 4); obstacleX.Add(width / 4 + 4); }
+            else if (type <= 5) { obstacleX.Add(-width / 4 - 4); obstacleX.Add(width / 4 + 4); }
             foreach (float x in obstacleX)
             {
                 GameObject o = Child("Obstacle", root.transform, "obstacle", 12, 16, new Vector3(x, top + 8, 0));
