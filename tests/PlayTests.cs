@@ -109,7 +109,7 @@ public class PlayTests
 
     static bool Playing { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 1; } }
 
-    /// <summary>Jumps ground to ground until Amy stands within reach, waits for her to stand still and lands on her.</summary>
+    /// <summary>Jumps ground to ground until Amy is within reach, waits while she hops and lands on her.</summary>
     List<string> ReachAmy()
     {
         List<string> heard = new List<string>();
@@ -156,7 +156,6 @@ public class PlayTests
         heard.AddRange(Do("click TutorialNext"));
         Assert.Contains("ui: TutorialPage2 [tutorialPage2]", Screen());
         heard.AddRange(Do("back", "wait 4"));
-        GameObject ground = GameObject.FindWithTag("Ground");
         heard.AddRange(JumpTo(Player.transform.position.x + 70, -42));
         Assert.True(GameManager.Instance.score > 0);
         foreach (string e in new[] { "SHOW_TUTORIAL_IN_PLAY", "BILLY_IS_COMING", "READY_TO_START", "JUMP_SOUND 1", "STOP", "LANDING", "GET_SCORE" })
