@@ -26,9 +26,6 @@ namespace UnityEngine
         /// <summary>Lines the engine and the stand-ins log (sounds, URLs, ads, Debug.Log).</summary>
         public static event Action<string> Logged;
 
-        /// <summary>Runs once per fixed step after the scripts' FixedUpdate (the physics step).</summary>
-        public static event Action<float> FixedStep;
-
         public static int ActiveScene { get; private set; } = -1;
 
         public static void Log(string line) { Logged?.Invoke(line); }
@@ -41,7 +38,7 @@ namespace UnityEngine
             resetting = false;
             roots.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
             sceneBuilders.Clear(); built = null; pendingScene = -1; ActiveScene = -1; fixedTime = 0;
-            Logged = null; FixedStep = null;
+            Logged = null;
             Time.Reset(); Input.Reset();
             SceneManager.ClearLoaded();
         }
@@ -288,7 +285,6 @@ namespace UnityEngine
                     if (Live(mb)) mb.Call("FixedUpdate");
                 }
                 Physics2D.Simulate(step);
-                FixedStep?.Invoke(step);
                 Time.deltaTime = dt;
             }
 
