@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using DigitalRubyShared;
 using UnityEngine;
@@ -8,36 +7,8 @@ using Xunit;
 
 /// <summary>The main screen, settings, level select, world map, landmark list, sharing, leaving,
 /// the coming-soon popup and canvas scaling, driven through the host's commands.</summary>
-public class MainSceneTests
+public class MainSceneTests : HostTest
 {
-    readonly List<string> lines = new List<string>();
-    readonly string dir = Path.Combine(Path.GetTempPath(), "main-test-" + Path.GetRandomFileName());
-    Host host;
-
-    void Start(int width = 1080, int height = 1920)
-    {
-        host = new Host(lines.Add);
-        host.Start(dir, 0, width, height);
-        host.Do("wait 0.5");
-    }
-
-    /// <summary>Saves values before the start, as an earlier run would have.</summary>
-    void Saved(System.Action save)
-    {
-        Application.persistentDataPath = dir;
-        save();
-    }
-
-    /// <summary>Runs the commands and returns the lines printed meanwhile.</summary>
-    List<string> Run(params string[] commands)
-    {
-        lines.Clear();
-        foreach (string command in commands) host.Do(command);
-        return new List<string>(lines);
-    }
-
-    List<string> Screen() { return host.Screenshot(); }
-
     [Fact]
     public void FirstStartWritesDefaultsAndShowsMainScreenThenSecondStartShowsSavedValues()
     {
@@ -72,67 +43,66 @@ public class MainSceneTests
     public void SettingsFlipAndSaveSoundAndMusicAndTheTutorialLoops()
     {
         Start();
-        Assert.Contains("sound: buttonClip", Run("click GoSettings"));
+        Assert.Contains("sound: buttonClip", Do("click GoSettings"));
         Assert.Contains("ui: SoundButton [soundOn]", Screen());
         Assert.Contains("ui: MusicButton [musicOn]", Screen());
 
-        Assert.DoesNotContain("sound: buttonClip", Run("click SoundOnOff"));
+        Assert.DoesNotContain("sound: buttonClip", Do("click SoundOnOff"));
         Assert.Contains("ui: SoundButton [soundOff]", Screen());
         Assert.False(ES2.Load<bool>("isSoundOn"));
-        Assert.Contains("sound: buttonClip", Run("click SoundOnOff"));
+        Assert.Contains("sound: buttonClip", Do("click SoundOnOff"));
 
-        List<string> off = Run("click MusicOnOff");
+        List<string> off = Do("click MusicOnOff");
         Assert.Contains("event: MUSIC_OFF", off);
         Assert.DoesNotContain(off, l => l.StartsWith("music:"));
         Assert.Contains("ui: MusicButton [musicOff]", Screen());
-        Assert.Contains("music: mainClip", Run("click MusicOnOff"));
+        Assert.Contains("music: mainClip", Do("click MusicOnOff"));
         Assert.True(ES2.Load<bool>("isMusicOn"));
 
-        Run("click GoTutorial");
+        Do("click GoTutorial");
         Assert.Contains("ui: TutorialPage1 [tutorialPage1]", Screen());
         Assert.Contains("ui: TutorialMark [tutorialMark0]", Screen());
-        Run("click TutorialNext");
+        Do("click TutorialNext");
         Assert.Contains("ui: TutorialPage2 [tutorialPage2]", Screen());
         Assert.Contains("ui: TutorialMark [tutorialMark1]", Screen());
-        Run("click TutorialNext", "click TutorialNext");
+        Do("click TutorialNext", "click TutorialNext");
         Assert.Contains("ui: TutorialPage1 [tutorialPage1]", Screen());
-        Run("back", "wait 0.3");
+        Do("back", "wait 0.3");
         Assert.Contains("ui: SoundButton [soundOn]", Screen());
-        Run("click MusicOnOff", "back", "wait 0.3");
+        Do("click MusicOnOff", "back", "wait 0.3");
         Assert.Contains("ui: PlayButton [playButton]", Screen());
 
         // Music off is kept by the next start: the main music is loaded but not played.
         Start();
         Assert.DoesNotContain("music: mainClip", lines);
-        Run("click GoSettings");
+        Do("click GoSettings");
         Assert.Contains("ui: MusicButton [musicOff]", Screen());
     }
 
     [Fact]
     public void LevelSelectPagesIgnoresLockedSlotsAndTheSecondTapStartsTheLevel()
     {
-        Saved(() => ES2.Save(20, "userLevel"));
-        Start();
-        Run("click GoSelectLevel");
+        Start(saved: () => ES2.Save(20, "userLevel"));
+        Do("click GoSelectLevel");
         List<string> screen = Screen();
         Assert.Contains("ui: LevelButton15 [level3]", screen);
         Assert.Contains("ui: Number \"15\"", screen);
-        Assert.DoesNotContain("sound: buttonClip", Run("click MoveSelectLevelLeft false"));
+        Assert.DoesNotContain("sound: buttonClip", Do("click MoveSelectLevelLeft false"));
 
-        Assert.Contains("sound: buttonClip", Run("click MoveSelectLevelRight false"));
+        Assert.Contains("sound: buttonClip", Do("click MoveSelectLevelRight false"));
         screen = Screen();
         Assert.Contains("ui: LevelButton5 [level4]", screen);
         Assert.Contains("ui: Number \"20\"", screen);
         Assert.Contains("ui: LevelButton6 [levelLocked]", screen);
-        Assert.Empty(Run("click MoveSelectLevelRight false"));
-        Assert.Empty(Run("click SelectLevelButton 7"));
+        Assert.Empty(Do("click MoveSelectLevelRight false"));
+        Assert.Empty(Do("click SelectLevelButton 7"));
 
-        Run("click MoveSelectLevelLeft false", "swipe -400 0");
+        Do("click MoveSelectLevelLeft false", "swipe -400 0");
         Assert.Contains("ui: Number \"16\"", Screen());
 
-        Run("click SelectLevelButton 2");
+        Do("click SelectLevelButton 2");
         Assert.Contains("ui: SelectedBox [selectedBox0]", Screen());
-        List<string> go = Run("click SelectLevelButton 2", "wait 0.3");
+        List<string> go = Do("click SelectLevelButton 2", "wait 0.3");
         Assert.Contains("event: MAIN_MUSIC_OFF", go);
         Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
         Assert.Equal(18, ES2.Load<int>("lastSelectedLevel"));
@@ -142,15 +112,14 @@ public class MainSceneTests
     [Fact]
     public void WorldMapShowsClaimedTilesSwitchesBabiesAndCyclesTheCount()
     {
-        Saved(() =>
+        Start(saved: () =>
         {
             ES2.Save<long>(31234567L, "population");
             bool[,] grid = new bool[30, 61];
             grid[9, 40] = grid[9, 41] = grid[8, 13] = true; // two tiles and a landmark
             ES2.Save<bool>(grid, "myFile.txt?tag=isTileOccupied");
         });
-        Start();
-        Assert.Contains("event: GO_WORLD_MAP", Run("click GoWorldMap", "wait 0.5"));
+        Assert.Contains("event: GO_WORLD_MAP", Do("click GoWorldMap", "wait 0.5"));
         List<string> screen = Screen();
         Assert.Equal("scene: 3", screen[0]);
         Assert.Contains("ui: PopulationLabel \"Conquered   Areas\"", screen);
@@ -160,20 +129,20 @@ public class MainSceneTests
         // 30x61 cells and a ring of 186: all fog but the 3 claimed cells and the 10 beside them.
         Assert.Contains("ui: Fog [fog] x2003", screen);
 
-        Assert.Contains("event: BABY_VISUAL_SWITCH", Run("click ShowBaby"));
+        Assert.Contains("event: BABY_VISUAL_SWITCH", Do("click ShowBaby"));
         Assert.DoesNotContain(Screen(), l => l.StartsWith("ui: Baby"));
         Assert.Contains("ui: ShowBabyButton [showBabyX]", Screen());
         Assert.False(ES2.Load<bool>("isBabyVisible"));
 
-        Run("click Abbreviate");
+        Do("click Abbreviate");
         Assert.Contains("ui: PopulationNumber \"31.23M\"", Screen());
         Assert.Contains("ui: PopulationLabel \"Population\"", Screen());
-        Run("click Abbreviate");
+        Do("click Abbreviate");
         Assert.Contains("ui: PopulationNumber \"" + 31234567L.ToString("N0") + "\"", Screen());
-        Run("click Abbreviate");
+        Do("click Abbreviate");
         Assert.Contains("ui: PopulationNumber \"3\"", Screen());
 
-        Assert.Contains("event: GO_MAIN", Run("click OutWorldMap", "wait 0.5"));
+        Assert.Contains("event: GO_MAIN", Do("click OutWorldMap", "wait 0.5"));
         Assert.Contains("ui: PlayButton [playButton]", Screen());
         Assert.Equal(1, GameManager.Instance.countForAdInMain);
         // Scene 0 was built again; the second GameManager and canvas destroyed themselves.
@@ -185,13 +154,13 @@ public class MainSceneTests
     public void LandmarkListCountsNoneOnANewSaveAndBackClosesIt()
     {
         Start();
-        Run("click GoWorldMap", "wait 0.5", "click ShowLandmarkScrollView", "wait 0.5");
+        Do("click GoWorldMap", "wait 0.5", "click ShowLandmarkScrollView", "wait 0.5");
         List<string> screen = Screen();
         Assert.Contains("ui: NumberOfHold \"0/21\"", screen);
         Assert.Contains("ui: LandmarkName \"???\"", screen);
         Assert.DoesNotContain("ui: ShowBabyButton [showBaby]", screen);
         // The device key plays no click.
-        Assert.DoesNotContain("sound: buttonClip", Run("back", "wait 0.3"));
+        Assert.DoesNotContain("sound: buttonClip", Do("back", "wait 0.3"));
         screen = Screen();
         Assert.DoesNotContain(screen, l => l.StartsWith("ui: NumberOfHold"));
         Assert.Contains("ui: ShowBabyButton [showBaby]", screen);
@@ -200,26 +169,28 @@ public class MainSceneTests
     [Fact]
     public void ShareButtonsOpenEscapedUrlsWithLevelAndLanguage()
     {
+        // The language comes from the machine's UI culture.
+        System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
         Start();
-        List<string> facebook = Run("click OnBtnFaceBook");
+        List<string> facebook = Do("click OnBtnFaceBook");
         Assert.Contains("sound: buttonClip", facebook);
         Assert.Contains(facebook, l => l.StartsWith("open URL: http://www.facebook.com/dialog/feed?app_id=") && l.Contains("&caption=Try+to+reach+500+score"));
-        Assert.Contains(Run("click OnBtnTwitter"), l => l.StartsWith("open URL: http://twitter.com/intent/tweet?text=My+Level%3a+1...!!") && l.EndsWith("&lang=en"));
-        Assert.Contains(Run("click RatingButton"), l => l.StartsWith("open URL: market://details?id="));
+        Assert.Contains(Do("click OnBtnTwitter"), l => l.StartsWith("open URL: http://twitter.com/intent/tweet?text=My+Level%3a+1...!!") && l.EndsWith("&lang=en"));
+        Assert.Contains(Do("click RatingButton"), l => l.StartsWith("open URL: market://details?id="));
     }
 
     [Fact]
     public void BackOnMainOpensByeByeWhichClosesOrQuits()
     {
         Start();
-        Run("back", "wait 0.3");
+        Do("back", "wait 0.3");
         Assert.Contains("ui: ByeByeWindow [byeByeWindow]", Screen());
-        Assert.DoesNotContain("sound: buttonClip", Run("back", "wait 0.3"));
+        Assert.DoesNotContain("sound: buttonClip", Do("back", "wait 0.3"));
         Assert.DoesNotContain("ui: ByeByeWindow [byeByeWindow]", Screen());
-        Run("back", "wait 0.3");
-        Assert.Contains("sound: buttonClip", Run("click NoByeBye true"));
+        Do("back", "wait 0.3");
+        Assert.Contains("sound: buttonClip", Do("click NoByeBye true"));
         Assert.DoesNotContain("ui: ByeByeWindow [byeByeWindow]", Screen());
-        Run("back", "wait 0.3");
+        Do("back", "wait 0.3");
         lines.Clear();
         Assert.False(host.Do("click ByeBye"));
         Assert.Contains("quit", lines);
@@ -229,13 +200,13 @@ public class MainSceneTests
     public void ComingSoonShowsForThreeSecondsOrUntilClosed()
     {
         Start();
-        Run("click ComingSoon");
+        Do("click ComingSoon");
         Assert.Contains("ui: ComingSoon [comingSoon]", Screen());
-        Run("wait 2.9");
+        Do("wait 2.9");
         Assert.Contains("ui: ComingSoon [comingSoon]", Screen());
-        Run("wait 0.2");
+        Do("wait 0.2");
         Assert.DoesNotContain("ui: ComingSoon [comingSoon]", Screen());
-        Run("click ComingSoon", "click CloseComingSoon");
+        Do("click ComingSoon", "click CloseComingSoon");
         Assert.DoesNotContain("ui: ComingSoon [comingSoon]", Screen());
     }
 
@@ -245,7 +216,7 @@ public class MainSceneTests
     [InlineData(1200, 1600, 1f)]
     public void CanvasMatchesWidthOnNarrowScreensAndHeightOnWideOnes(int width, int height, float match)
     {
-        Start(width, height);
+        Start(width: width, height: height);
         Assert.Equal(match, UIController.Instance.GetComponent<CanvasScaler>().matchWidthOrHeight);
     }
 }

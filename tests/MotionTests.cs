@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using DigitalRubyShared;
 using UnityEngine;
@@ -7,54 +6,32 @@ using Xunit;
 
 /// <summary>Swipes, drags, pinches and tweens, driven through the host's commands: level-select
 /// paging, the world map's zoom, the landmark list's snap and the scene fade.</summary>
-public class MotionTests
+public class MotionTests : HostTest
 {
-    readonly List<string> lines = new List<string>();
-    readonly string dir = Path.Combine(Path.GetTempPath(), "motion-test-" + Path.GetRandomFileName());
-    Host host;
-
-    void Start(System.Action save = null)
-    {
-        Application.persistentDataPath = dir;
-        save?.Invoke();
-        host = new Host(lines.Add);
-        host.Start(dir);
-        host.Do("wait 0.5");
-    }
-
-    List<string> Run(params string[] commands)
-    {
-        lines.Clear();
-        foreach (string command in commands) host.Do(command);
-        return new List<string>(lines);
-    }
-
-    List<string> Screen() { return host.Screenshot(); }
-
     [Fact]
     public void SwipeLeftPagesForwardAndRightPagesBackNotPastEitherEnd()
     {
-        Start(() => ES2.Save(40, "userLevel"));
-        Run("click GoSelectLevel");
+        Start(saved: () => ES2.Save(40, "userLevel"));
+        Do("click GoSelectLevel");
         Assert.Contains("ui: Number \"1\"", Screen());
         // A swipe turns the page without the button's click.
-        Assert.DoesNotContain("sound: buttonClip", Run("swipe -400 0"));
+        Assert.DoesNotContain("sound: buttonClip", Do("swipe -400 0"));
         Assert.Contains("ui: Number \"16\"", Screen());
         // A mostly vertical swipe or a short one does nothing.
-        Run("swipe 100 -400", "swipe -60 0");
+        Do("swipe 100 -400", "swipe -60 0");
         Assert.Contains("ui: Number \"16\"", Screen());
-        Run("swipe -400 30");
+        Do("swipe -400 30");
         List<string> screen = Screen();
         Assert.Contains("ui: Number \"31\"", screen);
         Assert.Contains("ui: LevelButton11 [levelLocked]", screen);
-        Run("swipe -400 0");
+        Do("swipe -400 0");
         Assert.Contains("ui: Number \"31\"", Screen());
-        Run("swipe 400 0");
+        Do("swipe 400 0");
         Assert.Contains("ui: Number \"16\"", Screen());
-        Run("swipe 400 -30", "swipe 400 0");
+        Do("swipe 400 -30", "swipe 400 0");
         Assert.Contains("ui: Number \"1\"", Screen());
         // The arrow's dip and bounce tweens bring it back to where it stood.
-        Run("wait 0.5");
+        Do("wait 0.5");
         Assert.Equal(UIController.Instance.toLeftSelectLevelButtonImage.transform.localPosition.y,
             UIController.Instance.toRightSelectLevelButtonImage.transform.localPosition.y, 3);
     }
@@ -63,24 +40,24 @@ public class MotionTests
     public void PinchZoomsTheWorldMapBetweenOneAndThreeAndADragMovesIt()
     {
         Start();
-        Run("click GoWorldMap", "wait 0.5");
+        Do("click GoWorldMap", "wait 0.5");
         Transform map = UIController.Instance.GetComponent<MapData>().worldMap.transform;
         Assert.Equal(1f, map.localScale.x);
-        Run("pinch 2");
+        Do("pinch 2");
         Assert.Equal(2f, map.localScale.x, 3);
         Assert.Equal(2f, map.localScale.y, 3);
-        Run("pinch 4");
+        Do("pinch 4");
         Assert.Equal(3f, map.localScale.x, 3);
-        Run("pinch 0.5");
+        Do("pinch 0.5");
         Assert.Equal(1.5f, map.localScale.x, 3);
-        Run("pinch 0.1");
+        Do("pinch 0.1");
         Assert.Equal(1f, map.localScale.x, 3);
 
-        Run("swipe -300 200", "wait 1");
+        Do("swipe -300 200", "wait 1");
         Vector2 at = ((RectTransform)map).anchoredPosition;
         Assert.True(at.x <= -300f && at.y >= 200f, at.ToString());
         // Leaving puts the map back at its normal size and place.
-        Run("pinch 2", "click OutWorldMap", "wait 0.5");
+        Do("pinch 2", "click OutWorldMap", "wait 0.5");
         Assert.Equal(1f, map.localScale.x);
         Assert.Equal(0f, map.localPosition.x);
     }
@@ -88,18 +65,18 @@ public class MotionTests
     [Fact]
     public void DragOnTheLandmarkListSnapsToTheNearestAndShowsItsName()
     {
-        Start(() => ES2.Save<int, bool>(Enumerable.Range(0, 21).ToDictionary(i => i, i => i % 2 == 1), "myFile.txt?tag=landmarkUserData"));
-        Run("click GoWorldMap", "wait 0.5", "click ShowLandmarkScrollView", "wait 0.5");
+        Start(saved: () => ES2.Save<int, bool>(Enumerable.Range(0, 21).ToDictionary(i => i, i => i % 2 == 1), "myFile.txt?tag=landmarkUserData"));
+        Do("click GoWorldMap", "wait 0.5", "click ShowLandmarkScrollView", "wait 0.5");
         LandmarkScroller scroller = Engine.SceneObjects().Select(go => go.GetComponent<LandmarkScroller>()).First(s => s != null);
         RectTransform content = (RectTransform)scroller.transform;
         Assert.Contains("ui: NumberOfHold \"10/21\"", Screen());
         Assert.Contains("ui: LandmarkName \"???\"", Screen());
 
         // A fling coasts on past where the finger lifted, then snaps to the nearest landmark.
-        Run("swipe -260 0");
+        Do("swipe -260 0");
         float lifted = content.anchoredPosition.x;
         Assert.True(lifted < -200f, lifted.ToString());
-        Run("wait 3");
+        Do("wait 3");
         float x = content.anchoredPosition.x;
         int k = Mathf.RoundToInt(-x / 200f);
         Assert.Equal(-200f * k, x, 1);
@@ -107,7 +84,7 @@ public class MotionTests
         Assert.Contains("ui: LandmarkName \"" + (k % 2 == 1 ? GameManager.Instance.landmarkName[k] : "???") + "\"", Screen());
 
         // Dragged past the first landmark, the list is pulled back to it.
-        Run("swipe 3000 0", "wait 3");
+        Do("swipe 3000 0", "wait 3");
         Assert.Equal(0f, content.anchoredPosition.x, 1);
         Assert.Contains("ui: LandmarkName \"???\"", Screen());
     }
@@ -119,14 +96,14 @@ public class MotionTests
         UnityEngine.UI.Image black = UIController.Instance.fadingBlack;
         Assert.False(black.gameObject.activeSelf);
         Assert.Equal(0f, black.color.a);
-        Run("click GoWorldMap", "wait 0.1");
+        Do("click GoWorldMap", "wait 0.1");
         Assert.True(black.gameObject.activeInHierarchy);
         Assert.InRange(black.color.a, 0.2f, 0.95f);
         Assert.Equal(0f, black.color.r);
-        Run("wait 0.15");
+        Do("wait 0.15");
         Assert.Equal(3, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
         Assert.True(black.gameObject.activeInHierarchy);
-        Run("wait 0.3");
+        Do("wait 0.3");
         Assert.False(black.gameObject.activeSelf);
         Assert.Equal(0f, black.color.a);
     }

@@ -1,77 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The play scene (J4-J11, J20) driven through the host's commands; jumps are aimed by
 /// reading where the next ground lies, as a player looks at the screen.</summary>
-public class PlayTests
+public class PlayTests : HostTest
 {
-    readonly List<string> lines = new List<string>();
-    readonly string dir = Path.Combine(Path.GetTempPath(), "play-test-" + Path.GetRandomFileName());
-    Host host;
-
-    /// <summary>Starts at the main screen; a level above 1 is saved first, with the earlier levels played.</summary>
-    void Start(int level = 1, int seed = 1)
-    {
-        if (level > 1)
-        {
-            Application.persistentDataPath = dir;
-            ES2.Save(level, "userLevel");
-            Dictionary<int, int> played = new Dictionary<int, int>();
-            for (int i = 1; i < level; i++) played[i] = 1;
-            ES2.Save(played, "myFile.txt?tag=levelClearCount");
-        }
-        host = new Host(lines.Add);
-        host.Start(dir, seed);
-        Do("wait 0.5");
-    }
-
-    List<string> Do(params string[] commands)
-    {
-        int from = lines.Count;
-        foreach (string c in commands) host.Do(c);
-        return lines.Skip(from).ToList();
-    }
-
-    static string Wait(float seconds) { return "wait " + seconds.ToString(CultureInfo.InvariantCulture); }
-
-    static GameObject Player { get { return GameObject.FindWithTag("Player"); } }
-
-    /// <summary>How far the ground scrolls during a jump of charge c that lands dh higher (the
-    /// host's gravity, jump force and scroll speed, in the physics' fixed steps).</summary>
-    static float Reach(float c, float dh)
-    {
-        float v = PlayPrefabs.MaxJumpForce * c + 100, s = Math.Min(150 * c + 10, 150), y = 0, x = 0, dt = 0.02f;
-        do { v -= PlayPrefabs.Gravity * dt; y += v * dt; x += s * dt; } while ((v > 0 || y > dh) && y > -200);
-        return x;
-    }
-
-    /// <summary>Charges for as many frames as bring the player nearest x, landing on top, lets go
-    /// and waits until the player lands, falls or dies.</summary>
-    List<string> JumpTo(float x, float top)
-    {
-        Vector3 p = Player.transform.position;
-        float dh = top + PlayPrefabs.FrogHeight / 2 - p.y;
-        int frames = Enumerable.Range(0, 40).OrderBy(n => Math.Abs(Reach(Math.Min(1, (n + 1) * 1.55f / 60), dh) - (x - p.x))).First();
-        List<string> heard = Do("press", Wait(frames / 60f), "release");
-        for (int i = 0; i < 80 && !heard.Any(l => l == "event: STOP" || l.StartsWith("event: FALL")); i++) heard.AddRange(Do("wait 0.05"));
-        heard.AddRange(Do("wait 0.1"));
-        return heard;
-    }
-
-    /// <summary>The grounds ahead of the player, nearest first.</summary>
-    static List<GameObject> Ahead()
-    {
-        float px = Player.transform.position.x + PlayPrefabs.FrogWidth / 2;
-        return GameObject.FindGameObjectsWithTag("Ground").Where(g => Left(g) > px).OrderBy(g => g.transform.position.x).ToList();
-    }
-
-    static float Left(GameObject go) { return go.transform.position.x - go.GetComponent<Renderer>().bounds.size.x / 2; }
-
     /// <summary>The middle of the first stretch of water ahead at least minWidth wide, and the top of the ground after it.</summary>
     static (float x, float top) Water(float minWidth)
     {
@@ -88,24 +24,17 @@ public class PlayTests
     List<string> Fall()
     {
         List<string> heard = new List<string>();
-        for (int i = 0; i < 6 && Water(24).x > 150; i++) heard.AddRange(JumpOnto(Ahead()[0]));
+        for (int i = 0; i < 6 && Water(24).x > 150; i++) heard.AddRange(JumpOnto(Next()));
         heard.AddRange(JumpTo(Water(24).x, Water(24).top));
         heard.AddRange(Do("wait 1"));
         return heard;
     }
-
-    static float Top(GameObject go) { return go.transform.position.y + go.GetComponent<Renderer>().bounds.size.y / 2; }
-
-    /// <summary>Jumps onto the middle of a ground (where its item spot is, clear of obstacles).</summary>
-    List<string> JumpOnto(GameObject ground) { return JumpTo(ground.transform.position.x, Top(ground)); }
 
     List<string> JumpOntoAmy()
     {
         GameObject amy = GameObject.FindWithTag("Amy");
         return JumpTo(amy.transform.position.x, amy.transform.position.y + PlayPrefabs.FrogHeight / 2);
     }
-
-    List<string> Screen() { return host.Screenshot(); }
 
     static bool Playing { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 1; } }
 
@@ -117,7 +46,7 @@ public class PlayTests
         {
             GameObject amy = GameObject.FindWithTag("Amy");
             float dx = amy == null ? 0 : amy.transform.position.x - Player.transform.position.x;
-            if (dx < 40 || dx > 260) { heard.AddRange(JumpOnto(Ahead()[0])); continue; }
+            if (dx < 40 || dx > 260) { heard.AddRange(JumpOnto(Next())); continue; }
             for (int j = 0; j < 40 && amy.GetComponent<AmyController>().isJumping; j++) heard.AddRange(Do("wait 0.05"));
             heard.AddRange(JumpOntoAmy());
         }
@@ -127,7 +56,7 @@ public class PlayTests
     [Fact]
     public void LandingOnAmyClearsTheLevelWithTheLoveSceneRewardAndLandmark()
     {
-        Start();
+        Start(seed: 1);
         List<string> heard = Do("click GoPlayScene", "wait 0.5", "click TutorialNext", "back", "wait 4");
         heard.AddRange(JumpOntoAmy());
         heard.AddRange(Do("wait 5.5", "click SkipKissing", "wait 2"));
@@ -150,7 +79,7 @@ public class PlayTests
     [Fact]
     public void FirstLevelOpensWithTutorialAndChaserThenJumpsScoreAndAShortJumpFalls()
     {
-        Start();
+        Start(seed: 1);
         List<string> heard = Do("click GoPlayScene", "wait 0.5");
         Assert.Contains("ui: TutorialPage1 [tutorialPage1]", Screen());
         heard.AddRange(Do("click TutorialNext"));
@@ -163,7 +92,7 @@ public class PlayTests
         foreach (string sound in new[] { "music: playingClip", "sound: jumpShortClip", "sound: jumpDefaultClip", "sound: landingClip" })
             Assert.Contains(sound, heard);
 
-        Start(2);
+        Start(2, 1);
         heard = Do("click GoPlayScene", "wait 4");
         Assert.DoesNotContain("event: SHOW_TUTORIAL_IN_PLAY", heard);
         heard.AddRange(Fall());
@@ -175,9 +104,9 @@ public class PlayTests
     [Fact]
     public void StandingStillLetsTheChaserCatchThePlayer()
     {
-        Start(2);
+        Start(2, 1);
         Do("click GoPlayScene", "wait 4");
-        List<string> heard = JumpOnto(Ahead()[0]);
+        List<string> heard = JumpOnto(Next());
         heard.AddRange(Do("wait 4"));
         foreach (string e in new[] { "BILLY_TO_ALEX", "SHOW_BILLY_LOVING", "GAME_OVER BILLY_TO_ALEX", "RESULT_BILLY" })
             Assert.Contains("event: " + e, heard);
@@ -188,7 +117,7 @@ public class PlayTests
     [Fact]
     public void PauseStopsTimeResumeGoesOnAndQuitReturnsToMain()
     {
-        Start(2);
+        Start(2, 1);
         Do("click GoPlayScene", "wait 4", "press", "wait 0.3", "release", "wait 0.2", "click Pause");
         float y = Player.transform.position.y;
         Assert.Empty(Do("wait 1").Where(l => l.StartsWith("event")));
@@ -204,7 +133,7 @@ public class PlayTests
     [Fact]
     public void ResultScreenReplaysTheLevelAndLeavesForMain()
     {
-        Start(2);
+        Start(2, 1);
         Do("click GoPlayScene", "wait 4");
         Fall();
         Assert.Contains("event: GO_PLAY", Do("click Replay", "wait 1"));
@@ -220,14 +149,14 @@ public class PlayTests
     [Fact]
     public void InfiniteModeIsLockedBelowLevelSixThenScoresPastTheHiScore()
     {
-        Start();
+        Start(seed: 1);
         Do("click PlayInfiniteMode");
         Assert.Contains("ui: InfiniteModeLocked [infiniteModeLocked]", Screen());
         Do("back");
         Assert.DoesNotContain("ui: InfiniteModeLocked [infiniteModeLocked]", Screen());
-        Start(6);
+        Start(6, 1);
         List<string> heard = Do("click PlayInfiniteMode", "wait 1");
-        heard.AddRange(JumpOnto(Ahead()[0]));
+        heard.AddRange(JumpOnto(Next()));
         string score = GameManager.Instance.score.ToString();
         Assert.NotEqual("0", score);
         Assert.Contains("ui: Score \"" + score + "\"", Screen());
@@ -257,7 +186,7 @@ public class PlayTests
         for (int i = 0; i < 8 && !heard.Contains("event: DIE"); i++)
         {
             GameObject obstacle = GameObject.FindGameObjectsWithTag("Obstacle").FirstOrDefault(o => o.transform.position.x > -40 && o.transform.position.x < 200);
-            heard.AddRange(obstacle == null ? JumpOnto(Ahead()[0]) : JumpTo(obstacle.transform.position.x, Top(obstacle.transform.parent.gameObject)));
+            heard.AddRange(obstacle == null ? JumpOnto(Next()) : JumpTo(obstacle.transform.position.x, Top(obstacle.transform.parent.gameObject)));
         }
         heard.AddRange(Do("wait 2"));
         foreach (string l in new[] { "event: DIE", "sound: dieClip", "event: GAME_OVER DIE", "event: RESULT_DIE" })
@@ -267,7 +196,7 @@ public class PlayTests
     [Fact]
     public void WorldFiveAnimatesTheFireBesideTheWater()
     {
-        Start(21);
+        Start(21, 1);
         Do("click GoPlayScene", "wait 4");
         SpriteRenderer water = GameObject.Find("Water").GetComponent<SpriteRenderer>(), fire = GameObject.Find("Fire").GetComponent<SpriteRenderer>();
         HashSet<string> seen = new HashSet<string>();
@@ -280,7 +209,7 @@ public class PlayTests
     {
         Start(3, 1);
         List<string> heard = Do("click GoPlayScene", "wait 4");
-        for (int i = 0; i < 8 && !heard.Contains("event: AMY_APPEAR"); i++) heard.AddRange(JumpOnto(Ahead()[0]));
+        for (int i = 0; i < 8 && !heard.Contains("event: AMY_APPEAR"); i++) heard.AddRange(JumpOnto(Next()));
         heard = Fall();
         Assert.Contains("event: CHANCE_TO_CONTINUE", heard);
         Assert.Contains("ui: Label \"CONTINUE?\"", Screen());

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -9,49 +8,9 @@ using Xunit;
 
 /// <summary>Play Games (J14), the reward ads behind the continue and more-babies offers (J10, J11),
 /// the no-ads purchase (J18) and the interstitials (J19), driven through the host's commands.</summary>
-public class ServicesTests
+public class ServicesTests : HostTest
 {
     const string HiScoreBoard = "YOUR_LEADERBOARD_HI_SCORE_ID", LevelBoard = "YOUR_LEADERBOARD_LEVEL_ID";
-    readonly List<string> lines = new List<string>();
-    readonly string dir = Path.Combine(Path.GetTempPath(), "services-test-" + Path.GetRandomFileName());
-    Host host;
-
-    public ServicesTests()
-    {
-        // The services' test settings are static: every test starts from the ordinary answers.
-        Advertisement.NextResult = ShowResult.Finished;
-        Advertisement.Available = true;
-        Store.PayNext = false;
-    }
-
-    /// <summary>Starts at the main screen, with values saved first as an earlier run would have.</summary>
-    void Start(int seed = 0, Action saved = null, string folder = null)
-    {
-        Application.persistentDataPath = folder ?? dir;
-        saved?.Invoke();
-        host = new Host(lines.Add);
-        host.Start(folder ?? dir, seed);
-        host.Do("wait 0.5");
-    }
-
-    /// <summary>Saves a user level with the earlier levels cleared once.</summary>
-    static void Level(int level)
-    {
-        ES2.Save(level, "userLevel");
-        Dictionary<int, int> cleared = new Dictionary<int, int>();
-        for (int i = 1; i < level; i++) cleared[i] = 1;
-        ES2.Save(cleared, "myFile.txt?tag=levelClearCount");
-    }
-
-    /// <summary>Runs the commands and returns the lines printed meanwhile.</summary>
-    List<string> Do(params string[] commands)
-    {
-        int from = lines.Count;
-        foreach (string c in commands) host.Do(c);
-        return lines.Skip(from).ToList();
-    }
-
-    List<string> Screen() { return host.Screenshot(); }
 
     /// <summary>Plays the current level with one hop, then stands still until the chaser wins: the
     /// result screen. The first visit of level 1 opens with the tutorial, which back closes.</summary>
@@ -64,40 +23,6 @@ public class ServicesTests
 
     static int Count(List<string> heard, string line) { return heard.Count(l => l == line); }
 
-    static GameObject Player { get { return GameObject.FindWithTag("Player"); } }
-
-    static float Left(GameObject g) { return g.transform.position.x - g.GetComponent<Renderer>().bounds.size.x / 2; }
-
-    static float Top(GameObject g) { return g.transform.position.y + g.GetComponent<Renderer>().bounds.size.y / 2; }
-
-    /// <summary>The nearest ground ahead of the player.</summary>
-    static GameObject Next()
-    {
-        float px = Player.transform.position.x + PlayPrefabs.FrogWidth / 2;
-        return GameObject.FindGameObjectsWithTag("Ground").Where(g => Left(g) > px).OrderBy(g => g.transform.position.x).First();
-    }
-
-    /// <summary>How far the ground scrolls during a jump of charge c that lands dh higher (the
-    /// host's gravity, jump force and scroll speed, in fixed steps).</summary>
-    static float Reach(float c, float dh)
-    {
-        float v = PlayPrefabs.MaxJumpForce * c + 100, s = Math.Min(150 * c + 10, 150), y = 0, x = 0;
-        do { v -= PlayPrefabs.Gravity * 0.02f; y += v * 0.02f; x += s * 0.02f; } while ((v > 0 || y > dh) && y > -200);
-        return x;
-    }
-
-    /// <summary>Charges for as many frames as bring the player nearest x on a top at height top,
-    /// lets go and waits until the player lands or falls.</summary>
-    List<string> JumpTo(float x, float top)
-    {
-        Vector3 p = Player.transform.position;
-        float dh = top + PlayPrefabs.FrogHeight / 2 - p.y;
-        int frames = Enumerable.Range(0, 40).OrderBy(n => Math.Abs(Reach(Math.Min(1, (n + 1) * 1.55f / 60), dh) - (x - p.x))).First();
-        List<string> heard = Do("press", "wait " + (frames / 60f).ToString(CultureInfo.InvariantCulture), "release");
-        for (int i = 0; i < 80 && !heard.Any(l => new[] { "LANDING", "FALL", "SUCCESS", "DIE" }.Any(e => l == "event: " + e)); i++) heard.AddRange(Do("wait 0.05"));
-        return heard;
-    }
-
     /// <summary>Plays a level from the main screen, ground to ground until Amy shows, then lands on
     /// her or, with fall, in the water before the next ground; null if Amy never showed.</summary>
     List<string> PlayToAmy(bool fall)
@@ -108,7 +33,7 @@ public class ServicesTests
         {
             amy = GameObject.FindWithTag("Amy");
             if (amy != null && amy.transform.position.x - Player.transform.position.x < Reach(1, amy.transform.position.y - Player.transform.position.y)) break;
-            heard.AddRange(JumpTo(Next().transform.position.x, Top(Next())));
+            heard.AddRange(JumpOnto(Next()));
         }
         if (amy == null || heard.Any(l => l.StartsWith("event: GAME_OVER"))) return null;
         heard.AddRange(fall ? JumpTo(Left(Next()) - PlayPrefabs.FrogWidth, Top(Next()))
@@ -122,7 +47,7 @@ public class ServicesTests
     {
         for (int seed = 1; seed < 40; seed++)
         {
-            Start(seed, () => { Level(level); saved?.Invoke(); }, Path.Combine(dir, offer + fall + seed));
+            Start(level, seed, saved, Path.Combine(dir, offer + fall + seed));
             List<string> heard = PlayToAmy(fall);
             if (heard == null) continue;
             heard.AddRange(Do(fall ? "wait 0.5" : "wait 5.5", fall ? "wait 0" : "click SkipKissing", fall ? "wait 0" : "wait 1.5"));
@@ -134,7 +59,7 @@ public class ServicesTests
     [Fact]
     public void SignInOutFollowsTheSpriteAndTheFirstSignInPushesStoredRecords()
     {
-        Start(0, () => { ES2.Save(120, "hiScore"); ES2.Save(7, "userLevel"); });
+        Start(saved: () => { ES2.Save(120, "hiScore"); ES2.Save(7, "userLevel"); });
         Do("click GoSettings");
         Assert.Contains("ui: SignInButton [signedOut]", Screen());
 
@@ -167,7 +92,7 @@ public class ServicesTests
         // achievement of its band.
         heard = Do("click OutResultScene", "wait 1", "click PlayInfiniteMode", "wait 4");
         while (GameManager.Instance.score < 50 && !heard.Any(l => l.StartsWith("event: GAME_OVER")))
-            heard.AddRange(JumpTo(Next().transform.position.x, Top(Next())));
+            heard.AddRange(JumpOnto(Next()));
         heard.AddRange(Do("wait 20"));
         int score = GameManager.Instance.score;
         Assert.Equal("scene: 2", Screen()[0]);
