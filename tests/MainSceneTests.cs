@@ -219,4 +219,18 @@ public class MainSceneTests : HostTest
         Start(width: width, height: height);
         Assert.Equal(match, UIController.Instance.GetComponent<CanvasScaler>().matchWidthOrHeight);
     }
+
+    [Fact]
+    public void AMistakenCommandSaysSoInOneLineAndTheRunGoesOn()
+    {
+        Start();
+        Assert.Equal(new[] { "no button for: NoSuchButton" }, Do("click NoSuchButton"));
+        Assert.Equal(new[] { "no button for: ReportScore" }, Do("click ReportScore 100"));
+        Assert.Equal(new[] { "bad command: wait soon" }, Do("wait soon"));
+        Assert.Equal(new[] { "unknown command: jump" }, Do("jump"));
+        Do("click GoSelectLevel");
+        Assert.Equal(new[] { "bad command: click SelectLevelButton two" }, Do("click SelectLevelButton two"));
+        Do("click SelectLevelButton 0", "click SelectLevelButton 0", "wait 0.3");
+        Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+    }
 }

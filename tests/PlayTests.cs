@@ -120,7 +120,7 @@ public class PlayTests : HostTest
         Start(2, 1);
         Do("click GoPlayScene", "wait 4", "press", "wait 0.3", "release", "wait 0.2", "click Pause");
         float y = Player.transform.position.y;
-        Assert.Empty(Do("wait 1").Where(l => l.StartsWith("event")));
+        Assert.DoesNotContain(Do("wait 1"), l => l.StartsWith("event"));
         Assert.Equal(y, Player.transform.position.y);
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("event: STOP", Do("click Resume", "wait 2"));
@@ -182,7 +182,7 @@ public class PlayTests : HostTest
         heard = Do("press", "release", "wait 0.3", "press", "release", "wait 0.2", "press", "release", "wait 2");
         foreach (string l in new[] { "event: JUMP_SOUND 0", "event: WING_JUMP_STOP", "sound: useWingClip", "event: JUMP 0.35" })
             Assert.Contains(l, heard);
-        Assert.Single(heard.Where(l => l == "event: WING_JUMP_STOP"));
+        Assert.Single(heard, l => l == "event: WING_JUMP_STOP");
         for (int i = 0; i < 8 && !heard.Contains("event: DIE"); i++)
         {
             GameObject obstacle = GameObject.FindGameObjectsWithTag("Obstacle").FirstOrDefault(o => o.transform.position.x > -40 && o.transform.position.x < 200);
