@@ -378,7 +378,9 @@ namespace UnityEngine
                 bool engineType = type.Namespace != null && type.Namespace.StartsWith("UnityEngine");
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+#pragma warning disable SYSLIB0050 // [NonSerialized] marks what the engine does not copy
                     if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
+#pragma warning restore SYSLIB0050
                     if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (!engineType && typeof(IDictionary).IsAssignableFrom(f.FieldType)) continue;
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
