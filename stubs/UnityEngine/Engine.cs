@@ -222,47 +222,36 @@ namespace UnityEngine
                 return null;
             }
             Coroutine co = new Coroutine { owner = owner, routine = routine };
-            co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine handle)
+        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             foreach (Coroutine co in coroutines.ToArray())
-                if (co.owner == owner && (routine == null && handle == null || co.routine == routine || co == handle))
+                if (co.owner == owner && co.routine == routine)
                 {
                     co.done = true;
                     coroutines.Remove(co);
                 }
         }
 
+        // Runs the routine to its next yield: WaitForSeconds waits scaled time, anything else a frame.
         static void Step(Coroutine co)
         {
-            while (!co.done)
+            if (!co.routine.MoveNext())
             {
-                IEnumerator top = co.stack.Peek();
-                if (!top.MoveNext())
-                {
-                    co.stack.Pop();
-                    if (co.stack.Count == 0) { co.done = true; coroutines.Remove(co); }
-                    continue;
-                }
-                object y = top.Current;
-                if (y is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
-                else if (y is Coroutine other) co.waitingFor = other;
-                else if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
-                return;
+                co.done = true;
+                coroutines.Remove(co);
             }
+            else if (co.routine.Current is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
         }
 
         internal static void Invoke(MonoBehaviour target, string method, float time)
         {
             invokes.Add((target, method, Time.time + time));
         }
-
-        internal static void CancelInvoke(MonoBehaviour target) { invokes.RemoveAll(i => i.target == target); }
 
         // ---- the frame ----
 
@@ -306,8 +295,6 @@ namespace UnityEngine
             {
                 if (co.done || !coroutines.Contains(co)) continue;
                 if (co.resumeAt > Time.time + 1e-5f) continue;
-                if (co.waitingFor != null && !co.waitingFor.done) continue;
-                co.waitingFor = null;
                 Step(co);
             }
 

@@ -132,17 +132,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (Transform child in transform.children)
-            {
-                T found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return default(T);
-        }
 
         public static GameObject FindWithTag(string tag)
         {
@@ -175,7 +164,6 @@ namespace UnityEngine
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public bool CompareTag(string t) { return owner.tag == t; }
     }
 
@@ -194,17 +182,13 @@ namespace UnityEngine
                     mb.Call(value ? "OnEnable" : "OnDisable");
             }
         }
-
-        public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
     }
 
     public class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal float resumeAt;
-        internal Coroutine waitingFor;
         internal bool done;
     }
 
@@ -229,18 +213,12 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine, null); }
-
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, null, routine); }
-
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
+        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
 
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
-
-        public void CancelInvoke() { Engine.CancelInvoke(this); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -255,9 +233,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public Vector3 lossyScale
         {
@@ -277,7 +252,6 @@ namespace UnityEngine
         }
 
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -295,8 +269,6 @@ namespace UnityEngine
             bool now = gameObject.activeInHierarchy;
             if (was != now) Engine.ActiveChanged(gameObject, now);
         }
-
-        public void Translate(Vector3 v) { localPosition += v; }
     }
 
     public class RectTransform : Transform

@@ -10,26 +10,22 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
 
         internal static void BeginFrame(float dt)
         {
-            frameCount++;
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
 
         internal static void Reset()
         {
-            time = unscaledTime = deltaTime = unscaledDeltaTime = 0;
-            fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0;
+            time = deltaTime = unscaledDeltaTime = 0;
+            fixedDeltaTime = 0.02f; timeScale = 1f;
         }
     }
 
@@ -46,27 +42,23 @@ namespace UnityEngine
 
     public static class Input
     {
-        static bool fire, fireDown, fireUp, escapeDown;
+        static bool fireDown, fireUp, escapeDown;
         static List<Touch> touchList = new List<Touch>();
 
-        public static Vector3 mousePosition { get; set; }
         public static int touchCount { get { return touchList.Count; } }
         public static Touch[] touches { get { return touchList.ToArray(); } }
         public static Touch GetTouch(int index) { return touchList[index]; }
 
         public static bool GetButtonDown(string button) { return button == "Fire1" && fireDown; }
         public static bool GetButtonUp(string button) { return button == "Fire1" && fireUp; }
-        public static bool GetButton(string button) { return button == "Fire1" && fire; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && fireDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && fireUp; }
-        public static bool GetMouseButton(int button) { return button == 0 && fire; }
         public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Escape && escapeDown; }
 
-        /// <summary>The screen is touched (Fire1, mouse button 0) from this frame on.</summary>
-        public static void Press() { fire = true; fireDown = true; }
+        /// <summary>The screen is touched (Fire1, mouse button 0) this frame.</summary>
+        public static void Press() { fireDown = true; }
 
         /// <summary>The screen is let go this frame.</summary>
-        public static void Release() { fire = false; fireUp = true; }
+        public static void Release() { fireUp = true; }
 
         /// <summary>The device back key is pressed this frame.</summary>
         public static void Back() { escapeDown = true; }
@@ -76,7 +68,7 @@ namespace UnityEngine
 
         internal static void EndFrame() { fireDown = fireUp = escapeDown = false; }
 
-        internal static void Reset() { fire = false; EndFrame(); touchList.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { EndFrame(); touchList.Clear(); }
     }
 
     public static class Screen
@@ -86,7 +78,7 @@ namespace UnityEngine
         public static float dpi { get; set; } = 420f;
     }
 
-    public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer, LinuxPlayer }
+    public enum RuntimePlatform { Android }
 
     public enum SystemLanguage
     {
@@ -140,9 +132,7 @@ namespace UnityEngine
         public static string EscapeURL(string s) { return HttpUtility.UrlEncode(s); }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
