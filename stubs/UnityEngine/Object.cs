@@ -274,7 +274,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 sizeDelta;
 
         public Vector2 anchoredPosition
         {

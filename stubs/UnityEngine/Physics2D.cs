@@ -36,10 +36,8 @@ namespace UnityEngine
             foreach (Rigidbody2D rb in bodies)
             {
                 rb.previous = rb.transform.position;
-                if (rb.bodyType == RigidbodyType2D.Static) continue;
                 if (rb.bodyType == RigidbodyType2D.Dynamic) rb.velocity += gravity * (rb.gravityScale * dt);
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) rb.velocity.x = 0;
-                if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) rb.velocity.y = 0;
                 rb.transform.position += new Vector3(rb.velocity.x * dt, rb.velocity.y * dt, 0);
             }
 
@@ -106,7 +104,7 @@ namespace UnityEngine
         /// <summary>Tells own's object and its body's object about the contact with other.</summary>
         static void Send(Collider2D own, Collider2D other, bool trigger)
         {
-            object arg = trigger ? other : (object)new Collision2D { collider = other, otherCollider = own, rigidbody = other.body };
+            object arg = trigger ? other : (object)new Collision2D { collider = other, rigidbody = other.body };
             GameObject first = own.gameObject, second = own.body != null ? own.body.gameObject : null;
             foreach (GameObject go in new[] { first, second == first ? null : second })
             {
@@ -129,12 +127,12 @@ namespace UnityEngine
         }
     }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum RigidbodyType2D { Dynamic, Kinematic }
 
     [System.Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezeRotation = 4 }
 
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
     public class Rigidbody2D : Component
     {
@@ -144,11 +142,11 @@ namespace UnityEngine
         public float mass = 1f;
         public RigidbodyConstraints2D constraints;
         [NonSerialized] internal Vector3 previous;
-        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        /// <summary>An impulse: the velocity changes by force / mass at once.</summary>
+        public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force * (Time.fixedDeltaTime / mass);
+            velocity += force / mass;
         }
     }
 
@@ -196,11 +194,9 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
+        internal Collider2D collider;
+        internal Rigidbody2D rigidbody;
         /// <summary>The other side: its body's object, or its collider's when it has no body.</summary>
         public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
-        public Transform transform { get { return gameObject.transform; } }
     }
 }

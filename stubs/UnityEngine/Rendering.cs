@@ -13,7 +13,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         internal virtual Vector2 Size { get { return Vector2.zero; } }
 
         /// <summary>The sprite's size times the lossy scale, centred on the object.</summary>

@@ -36,7 +36,6 @@ namespace UnityEngine.UI
         public bool inertia = true;
         public float elasticity = 0.1f;
         public float decelerationRate = 0.135f;
-        public bool horizontal = true;
         public bool vertical = true;
         [NonSerialized] Vector2 touchStart, contentStart, prevPosition;
         [NonSerialized] bool dragging;
@@ -58,7 +57,6 @@ namespace UnityEngine.UI
                     contentStart = content.anchoredPosition;
                 }
                 Vector2 to = contentStart + (touch - touchStart);
-                if (!horizontal) to.x = content.anchoredPosition.x;
                 if (!vertical) to.y = content.anchoredPosition.y;
                 content.anchoredPosition = to;
             }
@@ -92,7 +90,5 @@ namespace UnityEngine.EventSystems
 
         /// <summary>Taps here never land on UI.</summary>
         public bool IsPointerOverGameObject(int pointerId) { return false; }
-
-        public bool IsPointerOverGameObject() { return false; }
     }
 }
