@@ -19,12 +19,10 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         /// <summary>Reads the start values and returns what sets the value at a time 0..1.</summary>
         internal Func<Tween, Action<float>> startup;
-        /// <summary>The setter eases each segment of its path itself (punches), so it gets the raw time.</summary>
-        internal bool easedBySegment;
         internal bool done;
         Action<float> apply;
 
-        internal float Eased(float t)
+        float Eased(float t)
         {
             switch (ease)
             {
@@ -36,7 +34,7 @@ namespace DG.Tweening
             }
         }
 
-        void Apply(float t) { apply(easedBySegment ? t : Eased(t)); }
+        void Apply(float t) { apply(Eased(t)); }
 
         internal void Advance(float dt)
         {
@@ -64,9 +62,9 @@ namespace DG.Tweening
         static readonly List<Tween> tweens = new List<Tween>();
 
         internal static Tweener Add(UnityEngine.Object target, float duration, Func<Tween, Action<float>> startup,
-            Ease ease = Ease.OutQuad, bool easedBySegment = false)
+            Ease ease = Ease.OutQuad)
         {
-            Tweener tween = new Tweener { target = target, duration = duration, startup = startup, ease = ease, easedBySegment = easedBySegment };
+            Tweener tween = new Tweener { target = target, duration = duration, startup = startup, ease = ease };
             if (duration <= 0)
             {
                 startup(tween)(1f);
@@ -153,44 +151,19 @@ namespace DG.Tweening
             return TweenRunner.Add(t, duration, _ => { Vector3 from = t.localScale; return k => t.localScale = from + (to - from) * k; });
         }
 
-        /// <summary>The add-on's punch: a path of offsets from the start scale (punch, then back
-        /// past the start by elasticity, shrinking each time, then the start again); the segments
-        /// last longer one after another and each is eased on its own.</summary>
+        /// <summary>Pushes the scale out by punch and lets it swing back and forth, vibrato half-swings
+        /// that die away to the start scale (a swing past the start is scaled by elasticity).</summary>
         public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
         {
-            elasticity = Mathf.Clamp01(elasticity);
-            float strength = punch.magnitude;
-            int count = Mathf.Max(2, (int)(vibrato * duration));
-            float decay = strength / count;
-            Vector3[] offsets = new Vector3[count];
-            float[] ends = new float[count];
-            float sum = 0f;
-            for (int i = 0; i < count; i++)
-            {
-                sum += (i + 1) / (count * (count + 1) / 2f);
-                ends[i] = i == count - 1 ? 1f : sum;
-                if (i == count - 1) offsets[i] = Vector3.zero;
-                else
-                {
-                    offsets[i] = i == 0 ? punch
-                        : i % 2 != 0 ? -punch.normalized * Mathf.Min(punch.magnitude, strength * elasticity)
-                        : punch.normalized * Mathf.Min(punch.magnitude, strength);
-                    strength -= decay;
-                }
-            }
-            return TweenRunner.Add(t, duration, tween =>
+            return TweenRunner.Add(t, duration, _ =>
             {
                 Vector3 from = t.localScale;
                 return k =>
                 {
-                    int i = 0;
-                    while (i < count - 1 && k > ends[i]) i++;
-                    float begin = i == 0 ? 0f : ends[i - 1];
-                    Vector3 a = i == 0 ? Vector3.zero : offsets[i - 1];
-                    float local = ends[i] > begin ? (k - begin) / (ends[i] - begin) : 1f;
-                    t.localScale = from + a + (offsets[i] - a) * tween.Eased(Mathf.Clamp01(local));
+                    float swing = Mathf.Sin(k * Mathf.Max(1, vibrato) * (float)Math.PI) * (1f - k);
+                    t.localScale = from + punch * (swing < 0 ? swing * elasticity : swing);
                 };
-            }, easedBySegment: true);
+            });
         }
 
         /// <summary>Fades the alpha only, keeping the image's current colour.</summary>
@@ -208,34 +181,16 @@ namespace DG.Tweening
             return TweenRunner.Add(renderer, duration, _ => { Color from = renderer.color; return k => renderer.color = Color.Lerp(from, to, k); });
         }
 
-        /// <summary>As the add-on does: a first colour key at time 0 is set at once, then the
-        /// colour runs linearly to each further key in turn, over the share of the duration between
-        /// the key times (the last key takes what is left); alpha keys are not used.</summary>
+        /// <summary>Runs the colour through the gradient's colour keys in their order, evenly spaced
+        /// over the duration (the keys' times are not used; alpha keys neither).</summary>
         public static Tweener DOGradientColor(this SpriteRenderer renderer, Gradient gradient, float duration)
         {
             GradientColorKey[] keys = gradient.colorKeys;
-            List<Color> colors = new List<Color>();
-            List<float> ends = new List<float>();
-            float used = 0f;
-            for (int i = 0; i < keys.Length; i++)
+            return TweenRunner.Add(renderer, duration, _ => k =>
             {
-                if (i == 0 && keys[i].time <= 0) { renderer.color = keys[i].color; continue; }
-                used = i == keys.Length - 1 ? 1f : used + (i == 0 ? keys[i].time : keys[i].time - keys[i - 1].time);
-                colors.Add(keys[i].color);
-                ends.Add(used);
-            }
-            if (colors.Count == 0) return TweenRunner.Add(renderer, 0f, _ => k => { });
-            return TweenRunner.Add(renderer, duration, _ =>
-            {
-                Color from = renderer.color;
-                return k =>
-                {
-                    int i = 0;
-                    while (i < colors.Count - 1 && k > ends[i]) i++;
-                    float begin = i == 0 ? 0f : ends[i - 1];
-                    Color a = i == 0 ? from : colors[i - 1];
-                    renderer.color = Color.Lerp(a, colors[i], ends[i] > begin ? (k - begin) / (ends[i] - begin) : 1f);
-                };
+                float at = k * (keys.Length - 1);
+                int i = Mathf.Min((int)at, keys.Length - 2);
+                renderer.color = keys.Length == 1 ? keys[0].color : Color.Lerp(keys[i].color, keys[i + 1].color, at - i);
             }, Ease.Linear);
         }
     }

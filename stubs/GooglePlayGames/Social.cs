@@ -70,12 +70,11 @@ namespace GooglePlayGames
         }
 
         /// <summary>As the service does: a report without a signed-in player fails and is not kept.</summary>
-        bool Report(string id, double value, string what, Action<bool> callback)
+        void Report(string id, double value, string what, Action<bool> callback)
         {
             if (signedIn) Reported.Add((id, value));
             UnityEngine.Engine.Log(what + " " + value + " to " + id + (signedIn ? "" : ": not signed in"));
             callback?.Invoke(signedIn);
-            return signedIn;
         }
 
         public void ReportScore(long score, string board, Action<bool> callback) { Report(board, score, "report score", callback); }
