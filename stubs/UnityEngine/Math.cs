@@ -139,27 +139,19 @@ namespace UnityEngine
     public struct GradientColorKey
     {
         public Color color;
-        public float time;
-        public GradientColorKey(Color col, float time) { color = col; this.time = time; }
     }
 
     public struct GradientAlphaKey
     {
         public float alpha;
-        public float time;
-        public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
     }
 
+    /// <summary>Only its colour keys, in order, are used (by the tween stand-in's DOGradientColor).</summary>
     public class Gradient
     {
-        public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
-        public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
+        public GradientColorKey[] colorKeys = { new GradientColorKey { color = Color.white } };
 
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
-        }
+        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; }
     }
 
     public struct Bounds
