@@ -82,7 +82,7 @@ public class MainSceneTests : HostTest
     [Fact]
     public void LevelSelectPagesIgnoresLockedSlotsAndTheSecondTapStartsTheLevel()
     {
-        Start(saved: () => ES2.Save(20, "userLevel"));
+        Start(saved: () => ES2.Save(35, "userLevel"));
         Do("click GoSelectLevel");
         List<string> screen = Screen();
         Assert.Contains("ui: LevelButton15 [level3]", screen);
@@ -90,14 +90,16 @@ public class MainSceneTests : HostTest
         Assert.DoesNotContain("sound: buttonClip", Do("click MoveSelectLevelLeft false"));
 
         Assert.Contains("sound: buttonClip", Do("click MoveSelectLevelRight false"));
+        Assert.Contains("ui: LevelButton5 [level4]", Screen());
+        Do("click MoveSelectLevelRight false");
         screen = Screen();
-        Assert.Contains("ui: LevelButton5 [level4]", screen);
-        Assert.Contains("ui: Number \"20\"", screen);
+        Assert.Contains("ui: Number \"35\"", screen);
         Assert.Contains("ui: LevelButton6 [levelLocked]", screen);
         Assert.Empty(Do("click MoveSelectLevelRight false"));
         Assert.Empty(Do("click SelectLevelButton 7"));
 
-        Do("click MoveSelectLevelLeft false", "swipe -400 0");
+        // Opened again, the screen starts on the first page and a swipe still turns one page.
+        Do("back", "wait 0.3", "click GoSelectLevel", "swipe -400 0");
         Assert.Contains("ui: Number \"16\"", Screen());
 
         Do("click SelectLevelButton 2");

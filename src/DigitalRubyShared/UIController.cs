@@ -50,6 +50,7 @@ namespace DigitalRubyShared
         private Vector3 leftSelectLevelPos = new Vector3(), rightSelectLevelPos = new Vector3();
         public Image selectedBox;
         public List<Sprite> selectedBoxSprite = new List<Sprite>();
+        private SwipeGestureRecognizer gestureR;
 
         [Header("Normal Essential Objects")]
         public GameObject playSceneUi;
@@ -785,7 +786,11 @@ namespace DigitalRubyShared
             if (!isButtonAnimationOn)
                 StartCoroutine(BothMoveSelectButtonAnimation());
 
-            SwipeGestureRecognizer gestureR = new SwipeGestureRecognizer();
+            // The recognizer is made and added once; each one added would turn a page per swipe.
+            if (gestureR != null)
+                return;
+
+            gestureR = new SwipeGestureRecognizer();
             gestureR.MinimumDistanceUnits = 0.25f;
             gestureR.Updated += Swipe_Updated;
             // A threshold of 0 accepts swipes at any angle. Swipe_Updated then sorts them by
