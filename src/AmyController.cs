@@ -408,16 +408,22 @@ public class AmyController : MonoBehaviour, IListener
                 }
 
                 // Hops only forward, and only between 31 and 230 units, as a sanity bound on the
-                // jump.
+                // jump. A rejected point is dropped, so it is not kept when no later ground passes.
                 if (transform.position.x > toChangeTargetPos.x || toChangeTargetPos.x - transform.position.x > 230 || toChangeTargetPos.x - transform.position.x < 31)
+                {
+                    toChangeTargetPos = transform.position;
                     continue;
+                }
 
                 // For very short hops (31 to 32 units) a ground over 38 higher is too steep to
                 // reach.
                 if (toChangeTargetPos.x - transform.position.x <= 32)
                 {
                     if (ground.transform.position.y - transform.position.y > 38)
+                    {
+                        toChangeTargetPos = transform.position;
                         continue;
+                    }
                 }
 
 
@@ -604,14 +610,13 @@ public class AmyController : MonoBehaviour, IListener
                         break;
                 }
 
-                // Plays the head frames forward and then back; the reverse index formula relies on
-                // the list length used by these assets.
+                // Plays the head frames forward and then back.
                 for (int i = 0; i < headStatusNow.Count * 2 - 1; i++)
                 {
                     if (i < headStatusNow.Count)
                         headSpriteRenderer.sprite = headStatusNow[i];
                     else
-                        headSpriteRenderer.sprite = headStatusNow[headStatusNow.Count - i + 1];
+                        headSpriteRenderer.sprite = headStatusNow[headStatusNow.Count * 2 - 2 - i];
 
                     yield return speed;
                 }

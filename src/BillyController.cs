@@ -210,7 +210,7 @@ public class BillyController : MonoBehaviour, IListener
                     if (i < headStatusNow.Count)
                         headSpriteRenderer.sprite = headStatusNow[i];
                     else
-                        headSpriteRenderer.sprite = headStatusNow[headStatusNow.Count - i + 1];
+                        headSpriteRenderer.sprite = headStatusNow[headStatusNow.Count * 2 - 2 - i];
 
                     yield return speed;
                 }

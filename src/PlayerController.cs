@@ -372,7 +372,7 @@ public class PlayerController : MonoBehaviour, IListener
                     }
                     else
                     {
-                        headSpriteRenderer.sprite = headStatusNow[headStatusNow.Count - i + 1];
+                        headSpriteRenderer.sprite = headStatusNow[headStatusNow.Count * 2 - 2 - i];
                     }
                     yield return speed;
                 }
