@@ -94,8 +94,8 @@ public class ItemController : MonoBehaviour, IListener
     }
 
     /// <summary>
-    /// Speed grows with charge but never drops below 150 left; with chargePower 2, -150*2-10 =
-    /// -310, and with 0.5, -85 is raised to -150.
+    /// Speed grows with charge up to 150 left, as the grounds' does, so items keep their place on
+    /// them; with chargePower 0.5 it is -85, and with 1, -160 is capped to -150.
     /// </summary>
     void Scroll(float chargePower)
     {

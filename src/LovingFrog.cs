@@ -62,26 +62,32 @@ public class LovingFrog : MonoBehaviour, IListener {
         gck1 = new GradientColorKey[2];
         gck1[0].color = new Color32(253, 73, 103, 255);
         gck1[1].color = new Color32(253, 219, 30, 255);
+        gck1[1].time = 1.0f;
 
         gck2 = new GradientColorKey[2];
         gck2[0].color = new Color32(253, 219, 30, 255);
         gck2[1].color = new Color32(24, 222, 61, 255);
+        gck2[1].time = 1.0f;
 
         gck3 = new GradientColorKey[2];
         gck3[0].color = new Color32(24, 222, 61, 255);
         gck3[1].color = new Color32(79, 229, 255, 255);
+        gck3[1].time = 1.0f;
 
         gck4 = new GradientColorKey[2];
         gck4[0].color = new Color32(79, 229, 255, 255);
         gck4[1].color = new Color32(29, 129, 252, 255);
+        gck4[1].time = 1.0f;
 
         gck5 = new GradientColorKey[2];
         gck5[0].color = new Color32(29, 129, 252, 255);
         gck5[1].color = new Color32(255, 101, 163, 255);
+        gck5[1].time = 1.0f;
 
         gck6 = new GradientColorKey[2];
         gck6[0].color = new Color32(255, 101, 163, 255);
         gck6[1].color = new Color32(253, 73, 103, 255);
+        gck6[1].time = 1.0f;
 
         gak = new GradientAlphaKey[2];
         gak[0].alpha = 1.0f;

@@ -139,6 +139,7 @@ namespace UnityEngine
     public struct GradientColorKey
     {
         public Color color;
+        public float time;
     }
 
     public struct GradientAlphaKey
