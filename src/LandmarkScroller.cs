@@ -88,9 +88,9 @@ public class LandmarkScroller : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
-		// At or beyond either end, drag and inertia are cut so the snap below pulls the content
-		// back.
-		if (contentRect.anchoredPosition.x >= landmarksPos[0].x || contentRect.anchoredPosition.x <= landmarksPos[landmarksPos.Length - 1].x)
+		// Once let go at or beyond either end, inertia is cut so the snap below pulls the content
+		// back; a drag in progress keeps both.
+		if ((contentRect.anchoredPosition.x >= landmarksPos[0].x || contentRect.anchoredPosition.x <= landmarksPos[landmarksPos.Length - 1].x) && !isScrolling)
         {
             isScrolling = false;
             scrollRect.inertia = false;
