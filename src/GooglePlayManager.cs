@@ -48,8 +48,8 @@ public class GooglePlayManager : MonoBehaviour, IListener
 
         GameManager.Instance.PostNotification(EVENT_TYPE.GPGS_SIGNIN_COMPLETE, this);
 
-        // Even on a failed result the first callback marks the user signed in and saves it.
-        if (GameManager.Instance.isSignIn == false)
+        // The first successful callback marks the user signed in and saves it.
+        if (result && GameManager.Instance.isSignIn == false)
         {
             GameManager.Instance.isSignIn = true;
             ES2.Save(GameManager.Instance.isSignIn, "isSignIn");
@@ -140,37 +140,37 @@ public class GooglePlayManager : MonoBehaviour, IListener
                     // Unlocked - 1000
                     Social.ReportProgress("YOUR_ACHIEVEMENT_1000_ID", 100.0, null);
                 }
-                else if (GameManager.Instance.score >= 700)
+                if (GameManager.Instance.score >= 700)
                 {
                     // Unlocked - 700
                     Social.ReportProgress("YOUR_ACHIEVEMENT_700_ID", 100.0, null);
                 }
-                else if (GameManager.Instance.score >= 500)
+                if (GameManager.Instance.score >= 500)
                 {
                     // Unlocked - 500
                     Social.ReportProgress("YOUR_ACHIEVEMENT_500_ID", 100.0, null);
                 }
-                else if (GameManager.Instance.score >= 300)
+                if (GameManager.Instance.score >= 300)
                 {
                     // Unlocked - 300
                     Social.ReportProgress("YOUR_ACHIEVEMENT_300_ID", 100.0, null);
                 }
-                else if (GameManager.Instance.score >= 200)
+                if (GameManager.Instance.score >= 200)
                 {
                     // Unlocked - 200
                     Social.ReportProgress("YOUR_ACHIEVEMENT_200_ID", 100.0, null);
                 }
-                else if (GameManager.Instance.score >= 150)
+                if (GameManager.Instance.score >= 150)
                 {
                     // Unlocked - 150
                     Social.ReportProgress("YOUR_ACHIEVEMENT_150_ID", 100.0, null);
                 }
-                else if (GameManager.Instance.score >= 100)
+                if (GameManager.Instance.score >= 100)
                 {
                     // Unlocked - 100
                     Social.ReportProgress("YOUR_ACHIEVEMENT_100_ID", 100.0, null);
                 }
-                else if (GameManager.Instance.score >= 50)
+                if (GameManager.Instance.score >= 50)
                 {
                     // Unlocked - 50
                     Social.ReportProgress("YOUR_ACHIEVEMENT_50_ID", 100.0, null);

@@ -82,16 +82,15 @@ public class MainSceneController : MonoBehaviour {
         yield return 0;
         yield return 0;
 
-        // Both checks can pass on the same visit, which posts SHOW_ADMOB twice.
+        // Either ad resets the counter, so one visit posts SHOW_ADMOB at most once.
         if (GameManager.Instance.prevSceneNum == 1)
         {
+            GameManager.Instance.countForAdInMain = 0;
             GameManager.Instance.PostNotification(EVENT_TYPE.SHOW_ADMOB, this);
         }
 
         if (GameManager.Instance.countForAdInMain >= 3)
         {
-            // The counter is reset only on this branch; an ad shown after gameplay leaves it
-            // unchanged.
             GameManager.Instance.countForAdInMain = 0;
             GameManager.Instance.PostNotification(EVENT_TYPE.SHOW_ADMOB, this);
         }
