@@ -87,6 +87,25 @@ public class MotionTests : HostTest
         Do("swipe 3000 0", "wait 3");
         Assert.Equal(0f, content.anchoredPosition.x, 1);
         Assert.Contains("ui: LandmarkName \"???\"", Screen());
+
+        // Dragged 150 past the last landmark and 300 back in one drag (its drag events as the
+        // host's), the release still flings on past the nearest landmark.
+        Do("swipe -6000 0", "wait 3");
+        Assert.Equal(-4000f, content.anchoredPosition.x, 1);
+        Vector2 centre = new Vector2(540, 960);
+        for (int i = 0; i <= 20; i++)
+        {
+            float dx = i <= 10 ? -15 * i : -150 + 30 * (i - 10);
+            Input.SetTouches(new Touch { fingerId = 0, position = centre + new Vector2(dx, 0), phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved });
+            host.Frames(1);
+            if (i == 1) scroller.Scrolling(true);
+        }
+        Input.SetTouches();
+        host.Frames(1);
+        scroller.Scrolling(false);
+        lifted = content.anchoredPosition.x;
+        Do("wait 3");
+        Assert.True(content.anchoredPosition.x > lifted + 100f, content.anchoredPosition.x + " lifted at " + lifted);
     }
 
     [Fact]
