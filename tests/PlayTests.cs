@@ -53,6 +53,25 @@ public class PlayTests : HostTest
         return heard;
     }
 
+    /// <summary>How far Amy moves, against the ground nearest her at the take-off, in each hop.</summary>
+    class HopWatch : MonoBehaviour
+    {
+        public readonly List<float> hops = new List<float>();
+        GameObject ground;
+        float from;
+        bool jumping;
+
+        void FixedUpdate()
+        {
+            if (GetComponent<AmyController>().isJumping == jumping) return;
+            jumping = !jumping;
+            if (jumping) ground = GameObject.FindGameObjectsWithTag("Ground").OrderBy(g => Mathf.Abs(g.transform.position.x - transform.position.x)).First();
+            float x = transform.position.x - ground.transform.position.x;
+            if (jumping) from = x;
+            else hops.Add(x - from);
+        }
+    }
+
     [Fact]
     public void LandingOnAmyClearsTheLevelWithTheLoveSceneRewardAndLandmark()
     {
@@ -74,6 +93,20 @@ public class PlayTests : HostTest
         Assert.Contains("ui: ReplayButton [nextLevel]", Screen());
         Assert.Contains("event: GO_PLAY", Do("click Replay", "wait 1"));
         Assert.Equal(2, GameManager.Instance.gameLevel);
+
+        // Amy hops at most 230 ahead; where no ground within that passes, she stays put (seed 19
+        // brings her to a wider gap on level 4).
+        Start(4, 19);
+        Do("click GoPlayScene", "wait 4");
+        HopWatch watch = null;
+        for (int i = 0; i < 10 && Playing && Player != null; i++)
+        {
+            GameObject amy = GameObject.FindWithTag("Amy");
+            if (amy != null && watch == null) watch = amy.AddComponent<HopWatch>();
+            JumpOnto(Next());
+        }
+        Assert.NotEmpty(watch.hops);
+        Assert.All(watch.hops, hop => Assert.True(hop < 235, hop.ToString()));
     }
 
     [Fact]
