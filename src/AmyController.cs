@@ -335,12 +335,11 @@ public class AmyController : MonoBehaviour, IListener
 
         foreach (GameObject ground in grounds)
         {
-            // These hold x values in spite of their names; only grounds less than 330 units ahead
-            // (or any behind) are considered.
-            float nowposY = transform.position.x;
-            float groundPosY = ground.transform.position.x;
+            // Only grounds less than 330 units ahead (or any behind) are considered.
+            float nowPosX = transform.position.x;
+            float groundPosX = ground.transform.position.x;
 
-            if (groundPosY - nowposY < 330)
+            if (groundPosX - nowPosX < 330)
             {
                 targetCandidate = ground;
 
@@ -666,20 +665,20 @@ public class AmyController : MonoBehaviour, IListener
         float maxScrollSpeed = -150; // 게임 난이도를 떨어지지 않도록 -10
         float scrollSpeed = Mathf.Max(maxScrollSpeed * playerChargePower - 10, maxScrollSpeed);
 
-        Vector2 tempVector2 = new Vector2(scrollSpeed, 0);
+        Vector2 scrollVelocity = new Vector2(scrollSpeed, 0);
 
 
         if (!isJumping)
         {
             // On the ground the drift replaces the velocity; in the air it is added to the jump.
-            frogRigidbody.velocity = tempVector2;
+            frogRigidbody.velocity = scrollVelocity;
         }
         else
         {
-            frogRigidbody.velocity += tempVector2;
+            frogRigidbody.velocity += scrollVelocity;
         }
 
-        nowScrollVelocity = tempVector2;
+        nowScrollVelocity = scrollVelocity;
         lastPlayerChargePower = playerChargePower;
     }
 

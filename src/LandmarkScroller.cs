@@ -95,14 +95,14 @@ public class LandmarkScroller : MonoBehaviour {
             isScrolling = false;
             scrollRect.inertia = false;
         }
-		float nearestPos = float.MaxValue;
+		float nearestDistance = float.MaxValue;
 		for(int i = 0; i < landmarks.Length; i++){
 			
 			float distance = Mathf.Abs(contentRect.anchoredPosition.x - landmarksPos[i].x);
             
-			if (distance < nearestPos)
+			if (distance < nearestDistance)
             {
-				nearestPos = distance;
+				nearestDistance = distance;
 				selectedLandmarkID = i;
 				landmarkNameText.text = landmarkNameBox[i];
 			}

@@ -619,8 +619,8 @@ public class MapData : MonoBehaviour, IListener {
                     return;
                 int random = Random.Range(0, emptyCandidates.Count);
                 int line = emptyCandidates[random][0];
-                int row = emptyCandidates[random][1];
-                isTileOccupied[line, row] = true;
+                int column = emptyCandidates[random][1];
+                isTileOccupied[line, column] = true;
                 emptyCandidates.Clear();
                 // The grid is saved and reloaded after each tile so the next pass of the loop sees
                 // it as claimed and can grow from it.
@@ -959,10 +959,10 @@ public class MapData : MonoBehaviour, IListener {
                 worldMap.transform.localPosition = new Vector3(0f, 0f, 0f);
                 // The scroll component is added here and destroyed when the scene is cleared, so
                 // each visit starts with a fresh one.
-                PinchableScrollRect prefabScrollView = scrollView.AddComponent<PinchableScrollRect>();
-                prefabScrollView.content = worldMap.GetComponent<RectTransform>();
-                prefabScrollView.elasticity = 0.05f;
-                prefabScrollView.decelerationRate = 0.0001f;
+                PinchableScrollRect pinchableScrollRect = scrollView.AddComponent<PinchableScrollRect>();
+                pinchableScrollRect.content = worldMap.GetComponent<RectTransform>();
+                pinchableScrollRect.elasticity = 0.05f;
+                pinchableScrollRect.decelerationRate = 0.0001f;
                 SetTilesOnMap();
 
                 GameManager.Instance.haveNewLandmark = false;

@@ -845,7 +845,7 @@ public class PlaySceneController : MonoBehaviour, IListener
             lastGround = ground;
         }
 
-        int groundProbability = GetGroundProbability();
+        int groundType = GetGroundProbability();
         int waterNum;
 
         Renderer lastGroundRenderer = lastGround.GetComponent<Renderer>();
@@ -854,31 +854,31 @@ public class PlaySceneController : MonoBehaviour, IListener
         // Any other pairing rolls a gap.
         if (lastGroundSizeX >= 300)
         {
-            if (groundProbability == 10)
+            if (groundType == 10)
             {
                 waterNum = 0;
-                GroundPopFromPool(groundProbability, waterNum);
+                GroundPopFromPool(groundType, waterNum);
             }
-            else if (groundProbability != 10)
+            else if (groundType != 10)
             {
                 waterNum = SetWaterNum();
 
                 GroundPopFromPool(12, waterNum);
-                GroundPopFromPool(groundProbability, waterNum);
+                GroundPopFromPool(groundType, waterNum);
             }
         }
         else if (lastGroundSizeX < 300)
         {
-            if (groundProbability == 10)
+            if (groundType == 10)
             {
                 waterNum = SetWaterNum();
                 GroundPopFromPool(11, waterNum);
-                GroundPopFromPool(groundProbability, waterNum);
+                GroundPopFromPool(groundType, waterNum);
             }
-            else if (groundProbability != 10)
+            else if (groundType != 10)
             {
                 waterNum = SetWaterNum();
-                GroundPopFromPool(groundProbability, waterNum);
+                GroundPopFromPool(groundType, waterNum);
             }
         }
 

@@ -854,8 +854,8 @@ namespace DigitalRubyShared
                 // Each page shows 15 levels, and integer division snaps the pointer to the start
                 // of its page. With pointer 16, 16 / 15 * 15 = 15, so the buttons show levels 16
                 // to 30.
-                int num = selectLevelPointer / 15 * 15 + 1 + i;
-                if (num > GameManager.Instance.userLevel)
+                int levelNumber = selectLevelPointer / 15 * 15 + 1 + i;
+                if (levelNumber > GameManager.Instance.userLevel)
                 {
                     selectLevelNumber[i].text = string.Empty;
                     // A locked button has an empty label and sprite 6. SelectLevelButton uses that
@@ -866,11 +866,11 @@ namespace DigitalRubyShared
                 }
                 else
                 {
-                    selectLevelNumber[i].text = num.ToString();
+                    selectLevelNumber[i].text = levelNumber.ToString();
                     // Level sprites change every 5 levels and repeat over indices 0 to 5. Levels
                     // 1-5 get index 1, 6-10 get 2, 21-25 get 5 and 26-30 get 6 % 6 = 0. Index 6 is
                     // never reached here because it is kept for locked buttons.
-                    selectLevelObjectImage[i].sprite = selectLevelSprite[((num - 1) / 5 + 1) % 6];
+                    selectLevelObjectImage[i].sprite = selectLevelSprite[((levelNumber - 1) / 5 + 1) % 6];
                 }
             }
         }
@@ -888,7 +888,7 @@ namespace DigitalRubyShared
             if (selectedBox.gameObject.activeSelf && prevSelectedButtonNumber == selectedNumber)
             {
                 // The level number comes back from the button label, which ShowSelectLevel filled
-                // with num.
+                // with levelNumber.
                 GameManager.Instance.gameLevel = int.Parse(selectLevelNumber[selectedNumber].text);
                 GameManager.Instance.lastSelectedLevel = GameManager.Instance.gameLevel;
                 ES2.Save(GameManager.Instance.lastSelectedLevel, "lastSelectedLevel");
