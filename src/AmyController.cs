@@ -835,35 +835,35 @@ public class AmyController : MonoBehaviour, IListener
                 break;
 
             case EVENT_TYPE.SET_FROG_RESULT_POS:
-                // Param must be a boxed int. Result codes place the frog in a pose; 5 returns it
-                // to the pool.
+                // Param must be a boxed int. Result codes place the frog in a pose; INFINITE
+                // returns it to the pool.
                 frogRigidbody.gravityScale = 0;
-                if ((int)Param == 0)
+                if ((int)Param == (int)RESULT_STATE.SUCCESS)
                 {
                     ReverseStatus();
                     transform.position = resultRightPos;
                 }
-                else if ((int)Param == 1)
+                else if ((int)Param == (int)RESULT_STATE.FALL)
                 {
                     SadStatus();
                     transform.position = resultRightPos;
                 }
-                else if ((int)Param == 2)
+                else if ((int)Param == (int)RESULT_STATE.DIE)
                 {
                     SadStatus();
                     transform.position = resultRightPos;
                 }
-                else if ((int)Param == 4)
+                else if ((int)Param == (int)RESULT_STATE.BILLY_TO_AMY)
                 {
                     ReverseStatus();
                     transform.position = resultRightPos;
                 }
-                else if ((int)Param == 3)
+                else if ((int)Param == (int)RESULT_STATE.BILLY_TO_ALEX)
                 {
                     ReverseSadStatus();
                     transform.position = resultSidePos;
                 }
-                else if ((int)Param == 5)
+                else if ((int)Param == (int)RESULT_STATE.INFINITE)
                 {
                     GetComponent<PrefabController>().GoBackToPool();
                 }

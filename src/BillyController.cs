@@ -374,34 +374,34 @@ public class BillyController : MonoBehaviour, IListener
         {
             case EVENT_TYPE.SET_FROG_RESULT_POS:
                 frogRigidbody.gravityScale = 0;
-                // Result codes give Billy the mirror pose of Amy's for the same code; 5 returns it
-                // to the pool.
-                if ((int)Param == 0)
+                // Result codes give Billy the mirror pose of Amy's for the same code; INFINITE
+                // returns it to the pool.
+                if ((int)Param == (int)RESULT_STATE.SUCCESS)
                 {
                     ReverseSadStatus();
                     transform.position = resultSidePos;
                 }
-                else if ((int)Param == 1)
+                else if ((int)Param == (int)RESULT_STATE.FALL)
                 {
                     ReverseStatus();
                     transform.position = resultSidePos;
                 }
-                else if ((int)Param == 2)
+                else if ((int)Param == (int)RESULT_STATE.DIE)
                 {
                     ReverseStatus();
                     transform.position = resultSidePos;
                 }
-                else if ((int)Param == 4)
+                else if ((int)Param == (int)RESULT_STATE.BILLY_TO_AMY)
                 {
                     DefaultStatus();
                     transform.position = resultLeftPos;
                 }
-                else if ((int)Param == 3 )
+                else if ((int)Param == (int)RESULT_STATE.BILLY_TO_ALEX)
                 {
                     DefaultStatus();
                     transform.position = resultLeftPos;
                 }
-                else if((int)Param == 5)
+                else if((int)Param == (int)RESULT_STATE.INFINITE)
                 {
                     GetComponent<PrefabController>().GoBackToPool();
                 }

@@ -873,36 +873,37 @@ public class PlayerController : MonoBehaviour, IListener
             case EVENT_TYPE.SET_FROG_RESULT_POS:
                 // Gravity is off so the frog stays at the result position.
                 frogRigidbody.gravityScale = 0f;
-                // Param must be a boxed int. 0 is happy at left, 1 and 2 are sad at left, 3 is
-                // reversed at right, 4 is reversed sad at the side, and 5 returns the frog to the
-                // pool. Other values only turn off gravity.
-                if ((int)Param == 0)
+                // Param must be a boxed int. SUCCESS is happy at left, FALL and DIE are sad at
+                // left, BILLY_TO_ALEX is reversed at right, BILLY_TO_AMY is reversed sad at the
+                // side, and INFINITE returns the frog to the pool. Other values only turn off
+                // gravity.
+                if ((int)Param == (int)GameManager.RESULT_STATE.SUCCESS)
                 {
                     DefaultStatus();
                     transform.position = resultLeftPos;
                     
                 }
-                else if ((int)Param == 1)
+                else if ((int)Param == (int)GameManager.RESULT_STATE.FALL)
                 {
                     SadStatus();
                     transform.position = resultLeftPos;
                 }
-                else if ((int)Param == 2)
+                else if ((int)Param == (int)GameManager.RESULT_STATE.DIE)
                 {
                     SadStatus();
                     transform.position = resultLeftPos;
                 }
-                else if ((int)Param == 4)
+                else if ((int)Param == (int)GameManager.RESULT_STATE.BILLY_TO_AMY)
                 {
                     ReverseSadStatus();
                     transform.position = resultSidePos;
                 }
-                else if ((int)Param == 3)
+                else if ((int)Param == (int)GameManager.RESULT_STATE.BILLY_TO_ALEX)
                 {
                     ReverseStatus();
                     transform.position = resultRightPos;
                 }
-                else if ((int)Param == 5)
+                else if ((int)Param == (int)GameManager.RESULT_STATE.INFINITE)
                 {
                     this.GetComponent<PrefabController>().GoBackToPool();
                 }

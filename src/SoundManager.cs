@@ -350,8 +350,8 @@ public class SoundManager : MonoBehaviour, IListener
                 ResumeKissingFrogs();
                 break;
             case EVENT_TYPE.GAME_OVER:
-                // Only Param 0 fades out the kissing-frogs music.
-                if((int)Param == 0)
+                // Only SUCCESS fades out the kissing-frogs music.
+                if((int)Param == (int)GameManager.RESULT_STATE.SUCCESS)
                     StopKissingFrogs();
                 break;
             default:

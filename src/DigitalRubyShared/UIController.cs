@@ -1347,18 +1347,18 @@ namespace DigitalRubyShared
                     text.GetComponent<Text>().color = textColor[i];
                     if (nowSceneNum != SceneManager.GetActiveScene().buildIndex)
                     {
-                        text.GetComponent<Text>().color = new Color(1, 1, 1, 1);
+                        text.GetComponent<Text>().color = Color.white;
                         yield break;
                     }
                     yield return animationTerm;
                     if (nowSceneNum != SceneManager.GetActiveScene().buildIndex)
                     {
-                        text.GetComponent<Text>().color = new Color(1, 1, 1, 1);
+                        text.GetComponent<Text>().color = Color.white;
                         yield break;
                     }
                 }
             }
-            text.GetComponent<Text>().color = new Color(1, 1, 1, 1);
+            text.GetComponent<Text>().color = Color.white;
         }
 
         private IEnumerator ShowNewLabel()
@@ -1933,7 +1933,7 @@ namespace DigitalRubyShared
                     {
                         isGameOver = true;
                         if (GameManager.Instance.isInfinite)
-                            GameManager.Instance.result = 5; //infinite
+                            GameManager.Instance.result = (int)GameManager.RESULT_STATE.INFINITE;
                         else
                             GameManager.Instance.result = (int)Param;
 
@@ -1957,7 +1957,7 @@ namespace DigitalRubyShared
                     // When the level just cleared equals userLevel, the label shows gameLevel - 1,
                     // so the cleared level matches the player's progress counter. For example,
                     // gameLevel 8 equal to userLevel 8 shows 7.
-                    if (GameManager.Instance.result == 0) //success
+                    if (GameManager.Instance.result == (int)GameManager.RESULT_STATE.SUCCESS)
                     {
                         if (GameManager.Instance.gameLevel == GameManager.Instance.userLevel)
                             levelNumberText.text = (GameManager.Instance.gameLevel - 1).ToString();
@@ -1967,7 +1967,7 @@ namespace DigitalRubyShared
                     else
                         levelNumberText.text = GameManager.Instance.gameLevel.ToString();
 
-                    if (GameManager.Instance.result == 5) //infinite
+                    if (GameManager.Instance.result == (int)GameManager.RESULT_STATE.INFINITE)
                     {
                         scoreUiInResult.SetActive(true);
                         hiScoreUiInResult.SetActive(true);
