@@ -330,8 +330,7 @@ public class AmyController : MonoBehaviour, IListener
         GameObject[] grounds = GameObject.FindGameObjectsWithTag("Ground");
         GameObject targetCandidate = null;
 
-        Vector3 toChangeTargetPos;
-        toChangeTargetPos = transform.position;
+        Vector3 toChangeTargetPos = transform.position;
 
         foreach (GameObject ground in grounds)
         {

@@ -924,8 +924,7 @@ public class MapData : MonoBehaviour, IListener {
         while (SceneManager.GetActiveScene().buildIndex == 3 && babyTilesOnMap != null && babyTilesOnMap.Count > 0) {
             for (int i = 0; i < babyTilesOnMap.Count; i++) {
                 if (GameManager.Instance.isBabyVisible && !landmarkScrollView.activeSelf) {
-                    Vector3 defaultPosition = new Vector3();
-                    defaultPosition = babyTilesOnMap[i].transform.localPosition;
+                    Vector3 defaultPosition = babyTilesOnMap[i].transform.localPosition;
                     while (babyTilesOnMap[i].transform.localPosition.y < defaultPosition.y + 5f) {
                         babyTilesOnMap[i].transform.localPosition = new Vector3(babyTilesOnMap[i].transform.localPosition.x, babyTilesOnMap[i].transform.localPosition.y + (100f * Time.deltaTime), babyTilesOnMap[i].transform.localPosition.z);
                         yield return null;

@@ -155,7 +155,7 @@ public class PlaySceneController : MonoBehaviour, IListener
         if(world == 4)
         {
             infiniteGroundPosY += 62f;
-            minGroundPosY += 62f; ;
+            minGroundPosY += 62f;
             maxGroundPosY += 62f;
             firstGroundPos = new Vector3(firstGroundPos.x, firstGroundPos.y + 62f, 0);
         }
@@ -651,12 +651,10 @@ public class PlaySceneController : MonoBehaviour, IListener
         int prevProbability = 100;
         int currentProbability = 100;
         int probabilityTerm = 5;
-        int choice = 0;
-        choice = (difficulty - 1) / probabilityTerm;
+        int choice = (difficulty - 1) / probabilityTerm;
         // Example: difficulty 1 gives choice 0 and remains 0; difficulty 12 gives choice 2 and
         // remains 1. Each step of five in difficulty moves one more pass through the loop below.
-        int remains = 0;
-        remains = (difficulty - 1) % probabilityTerm;
+        int remains = (difficulty - 1) % probabilityTerm;
         int settedTargetIndex = groundProbability.Length - 1;
         int count = 0;
 

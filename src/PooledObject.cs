@@ -44,7 +44,7 @@ public class PooledObject
 
     private GameObject CreateItem(Transform parent = null)
     {
-        GameObject item = Object.Instantiate(prefab) as GameObject;
+        GameObject item = Object.Instantiate(prefab);
         item.name = prefab.name;
         item.transform.SetParent(parent);
         item.SetActive(false);
